@@ -25,7 +25,7 @@ public class GuiHelper
     /// <param name="ratio"></param>
     /// <param name="isInputWidth"></param>
     /// <returns></returns>
-    public static float OtherRatio(float sizeRatio, float ratio, bool isInputWidth)
+    public static float OtherRatio(float sizeRatio, float ratio, bool isInputWidth = true)
     {
         float sizeRatioNew = 0f;
         // Converts a fraction of one screen dimension into the fraction of the other dimension

@@ -23,7 +23,7 @@ public class MovieAPIController
         dic.Add ("file_name", file_name);
         dic.Add ("last_change", last_change);
 
-        SingletonBehaviour<ServiceAPI>.shared.api_request (link, dic, RequestMethod.POST, complete: delegate(XmlNode node_data, StatusCode status_code) {
+        SingletonBehaviour<ServiceAPI>.shared.api_request (link, dic, RequestMethod.POST, oncomplete: delegate(XmlNode node_data, StatusCode status_code) {
             string result_video = string.Empty;
             string result_time = string.Empty;
 

@@ -24,7 +24,7 @@ public class SeriaCodeAPIController
 		dictionary.Add ("token", userToken);
 		dictionary.Add ("serial_code", serialCode);
 		int coinServer = 0;
-		SingletonBehaviour<ServiceAPI>.shared.api_request (url, dictionary, RequestMethod.POST, complete: delegate(XmlNode node_data, StatusCode status_code) {
+		SingletonBehaviour<ServiceAPI>.shared.api_request (url, dictionary, RequestMethod.POST, oncomplete: delegate(XmlNode node_data, StatusCode status_code) {
 		    if (status_code == StatusCode.Success)
             {
 				XmlNode node_status_code = node_data.SelectSingleNode ("descendant::status_code");

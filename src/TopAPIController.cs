@@ -184,11 +184,11 @@ public class TopAPIController
                     // status, so the caller decides whether to stop.
                     if (status_code == StatusCode.Success)
                     {
-                        ILocalData.UserDBQuery().saveDB(data);
+                        ILocalData.MasterDBQuery().saveDB(data);
                     }
                     else
                     {
-                        ILocalData.UserDBQuery().cloneDB();
+                        ILocalData.MasterDBQuery().cloneDB();
                     }
 
                     if (onDownloading != null)

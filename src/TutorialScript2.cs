@@ -230,6 +230,12 @@ public class TutorialScript2 : MonoBehaviour
 		popUpReachRange.SetActive(true);
 		Invoke ("changeToSceneMovie", 3.0f);
 	}
+
+	private void changeToSceneMovie(){
+		MovieScript.lastScene = Application.loadedLevelName;
+		MovieScript.movieName = "1-A.mp4";
+		Application.LoadLevel("6-MovieScene");
+	}
 	
 	private string getFullTextBaseOnCurrentLove(float currentLove)
 	{

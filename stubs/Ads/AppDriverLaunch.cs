@@ -1,0 +1,12 @@
+// Stand-in for the AppDriver offer-wall bridge: records for which user the offer wall was opened.
+using System.Collections.Generic;
+
+public static class AppDriverLaunch
+{
+	public static List<string> Opened = new List<string>();
+
+	public static void OpenWebView(string userId)
+	{
+		Opened.Add(userId);
+	}
+}
