@@ -25,7 +25,9 @@ public static class Play
 		return dir;
 	}
 
-	public static string Run(string data, params string[] commands)
+	public static string Run(string data, params string[] commands) { return RunAt(Url, data, commands); }
+
+	public static string RunAt(string server, string data, params string[] commands)
 	{
 		string file = Path.Combine(data, "commands.txt");
 		File.WriteAllLines(file, commands);
@@ -34,7 +36,7 @@ public static class Play
 		Console.SetOut(output);
 		try {
 			MethodInfo main = Assembly.Load("Player").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-			main.Invoke(null, new object[] { new[] { "--server", Url, "--data", data, file } });
+			main.Invoke(null, new object[] { new[] { "--server", server, "--data", data, file } });
 		} finally {
 			Console.SetOut(old);
 		}
