@@ -21,6 +21,7 @@ static class Program
 		Directory.CreateDirectory(data);
 		Engine.Reset(data);
 		Engine.Log = Console.WriteLine;
+		AudioSource.Started = (s, c) => Console.WriteLine("sound: " + PathOf(s.gameObject) + " " + Quote(c.name));
 		bool own = url == null;
 		if (own) url = "http://127.0.0.1:" + GameServerHost.Start(0, Path.Combine(data, "server")) + "/";
 		if (!url.EndsWith("/")) url += "/";
@@ -60,6 +61,14 @@ static class Program
 			Engine.Frame();
 			Input.SetTouch(new Vector2(p.x, p.y), TouchPhase.Ended);
 			Engine.Frame();
+			break;
+		case "drag":
+			// A finger put down at screen pixel X Y (origin bottom left), moved by DX DY over five frames, then lifted.
+			float[] d = t.Skip(1).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			for (int i = 0; i <= 6; i++) {
+				Input.SetTouch(new Vector2(d[0] + d[2] * Math.Min(i, 5) / 5, d[1] + d[3] * Math.Min(i, 5) / 5), i == 0 ? TouchPhase.Began : i < 6 ? TouchPhase.Moved : TouchPhase.Ended);
+				Engine.Frame();
+			}
 			break;
 		case "click":
 			GUIRecord.ClickButton = int.Parse(rest);
