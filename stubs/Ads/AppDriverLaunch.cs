@@ -1,4 +1,4 @@
-// Stand-in for the AppDriver offer-wall bridge: records for which user the offer wall was opened.
+// Stand-in for the AppDriver offer-wall bridge: records (and logs) for which user the offer wall was opened.
 using System.Collections.Generic;
 
 public static class AppDriverLaunch
@@ -8,5 +8,6 @@ public static class AppDriverLaunch
 	public static void OpenWebView(string userId)
 	{
 		Opened.Add(userId);
+		UnityEngine.Debug.Log("AppDriver offer wall opened for user " + userId);
 	}
 }

@@ -50,6 +50,7 @@ namespace UnityEngine
 		{
 			start = paused ? Time.time - pausedAt : Time.time;
 			playing = true; paused = false;
+			PlayOneShot(clip);
 		}
 
 		public void Pause()
@@ -61,9 +62,12 @@ namespace UnityEngine
 
 		public void Stop() { playing = paused = false; }
 
+		// For the host: told of each sound that starts (a clip played or a one-shot), so it can show what is heard.
+		public static Action<AudioSource, AudioClip> Started;
+
 		// A one-shot plays over the clip without changing the source's own state.
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void PlayOneShot(AudioClip clip) { if (clip != null && Started != null) Started(this, clip); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 	}
 
 	public class Camera : Behaviour

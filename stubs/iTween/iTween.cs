@@ -155,7 +155,7 @@ public class iTween : MonoBehaviour
 	void Call(string key, object value)
 	{
 		object name, target;
-		if (!args.TryGetValue(key, out name))
+		if (!args.TryGetValue(key, out name) || (string)name == "")
 			return;
 		GameObject go = args.TryGetValue(key + "target", out target) ? (GameObject)target : gameObject;
 		if (value == null)
