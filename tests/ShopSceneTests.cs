@@ -131,30 +131,30 @@ public class ShopSceneTests
 		Server(name, "UPDATE tr_users SET tutorial=1 WHERE login_id=$1");
 		// The news opens with the main scene; its button closes it.
 		string[] talk = { "scene 2-MainScene", "wait 3", "click 0", "tap MainScript/viewMain/talk/button_Talk", "wait 3", "scene 3-ShopScene", "wait 1" };
-		var c = new List<string> { "wait 4" };
-		c.AddRange(talk);
-		c.AddRange(new[] { "# pay", "tap " + S + "button500", "wait 2" });
+		// With AP full the shop itself refuses the heal.
+		var c = new List<string> { "wait 4", "scene 3-ShopScene", "wait 1", "# pay", "tap " + S + "button500", "wait 2" };
 		foreach (string item in new[] { "Heal", "Heal", "Heart" })
 			c.AddRange(new[] { "tap " + S + "buttonBuy" + item, "wait 1", "tap " + S + "popupBuy" + item + "/buttonPopupBuyUse" + item, "wait 2" });
+		c.AddRange(new[] { "tap " + S + "buttonUseHeal", "wait 1", "screen", "tap " + S + "popupBuyHealMax5/buttonPopupMax5", "wait 1" });
+		c.AddRange(talk);
 		c.AddRange(new[] { "tap " + S + "buttonUseHeart", "wait 1", "screen", "tap " + S + "popupHeart/buttonPopupUseHeart", "wait 2", "screen",
-			// The heal popup opens at AP 4; while it is open the AP timer fills the AP a minute after the talk.
-			"tap " + S + "buttonUseHeal", "wait 1", "screen", "wait 55", "tap " + S + "popupHeal/buttonPopupUseHeal", "wait 2", "screen",
-			"tap " + S + "buttonUseHeal", "wait 1", "screen", "tap " + S + "popupBuyHealMax5/buttonPopupMax5", "wait 1" });
+			// The heal popup opens at AP 4; while it is open the AP fills up on the server.
+			"tap " + S + "buttonUseHeal", "wait 1", "screen", "# full", "tap " + S + "popupHeal/buttonPopupUseHeal", "wait 2", "screen" });
 		c.AddRange(talk);
 		c.AddRange(new[] { "tap " + S + "buttonUseHeal", "wait 1", "tap " + S + "popupHeal/buttonPopupUseHeal", "wait 2", "screen",
 			"scene 2-MainScene", "wait 2", "screen" });
-		string[] s = Run(data, Steps, c.ToArray());
-		Assert.Contains("[popup] " + S + "popupHeart open", s[1]);
-		Assert.Contains("quantityRemainTextHeart  \"0\"", s[1]);
-		Assert.DoesNotContain(S + "buttonUseHeart", s[2]);
-		Assert.DoesNotContain(S + "popupHeart", s[2]);
-		Assert.Matches("textTimeCountDown  \"09:5\\d\"", s[2]);
-		Assert.Contains(S + "textHeartNumberItem  \"0\"", s[2]);
-		Assert.Contains("[popup] " + S + "popupHeal open", s[3]);
-		Assert.DoesNotContain(S + "popupHeal", s[4]);
-		Assert.Contains(S + "textHealNumberItem  \"2\"", s[4]);
-		Assert.DoesNotContain("PopupNetwork open", s[4]);
-		Assert.Contains("[popup] " + S + "popupBuyHealMax5 open", s[5]);
+		string[] s = Run(data, l => { Steps(l); if (l == "# full") Server(name, "UPDATE tr_users SET ap=5 WHERE login_id=$1"); }, c.ToArray());
+		Assert.Contains("[popup] " + S + "popupBuyHealMax5 open", s[1]);
+		Assert.Contains("[popup] " + S + "popupHeart open", s[2]);
+		Assert.Contains("quantityRemainTextHeart  \"0\"", s[2]);
+		Assert.DoesNotContain(S + "buttonUseHeart", s[3]);
+		Assert.DoesNotContain(S + "popupHeart", s[3]);
+		Assert.Matches("textTimeCountDown  \"09:5\\d\"", s[3]);
+		Assert.Contains(S + "textHeartNumberItem  \"0\"", s[3]);
+		Assert.Contains("[popup] " + S + "popupHeal open", s[4]);
+		Assert.DoesNotContain(S + "popupHeal", s[5]);
+		Assert.Contains(S + "textHealNumberItem  \"2\"", s[5]);
+		Assert.DoesNotContain("PopupNetwork open", s[5]);
 		Assert.Contains(S + "textHealNumberItem  \"1\"", s[6]);
 		Assert.Contains("MainScript/ap/labelAP  \"5\"", s[7]);
 	}
