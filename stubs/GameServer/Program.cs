@@ -207,6 +207,9 @@ public static class GameServerHost
 		Exec("ATTACH DATABASE $1 AS x", tmp);
 		try
 		{
+			// The master rows as the server holds them now.
+			foreach (var t in Rows("SELECT name FROM x.sqlite_master WHERE name LIKE 'mt%'"))
+				Exec("DELETE FROM x." + t["name"] + "; INSERT INTO x." + t["name"] + " SELECT * FROM main." + t["name"]);
 			Exec("UPDATE x.mt_story_volums SET sound_link=$1 || sound_link WHERE sound_link<>''", b + "resource/uploads/");
 			if (uid > 0)
 				foreach (string t in new[] { "tr_users", "tr_user_token", "tr_user_items", "tr_user_stories", "tr_user_volums", "tr_user_history" })
@@ -348,7 +351,8 @@ public static class GameServerHost
 				if (Scalar("SELECT 1 FROM tr_users WHERE login_id=$1", login) != null) return Xml(StatusCode.LoginIDExisted);
 				// One user per device: the device leaves its former user.
 				Exec("UPDATE tr_users SET device_id='' WHERE device_id=$1", dev);
-				Exec("INSERT INTO tr_users(login_id, password, device_id, ap, coin, device_type, tutorial, story_id, login_date, preview_login_date) VALUES($1, $2, $3, $4, 0, $5, 0, '0', $6, $6)",
+				// New users start in the first story: the album never offers a set button for it.
+				Exec("INSERT INTO tr_users(login_id, password, device_id, ap, coin, device_type, tutorial, story_id, login_date, preview_login_date) VALUES($1, $2, $3, $4, 0, $5, 0, 'ST01', $6, $6)",
 					login, pw, dev, (long)Set("ap_max"), devType, now);
 				long id = L(Scalar("SELECT last_insert_rowid()"));
 				SetLove(id, "ST01", Set("love_default"));

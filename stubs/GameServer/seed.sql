@@ -45,11 +45,11 @@ INSERT INTO mt_stories(story_id, story_title, story_description) VALUES
 ('ST02', '第二章「夏の約束」', '花火の夜に交わした約束の物語。'),
 ('ST03', '第三章「秋の手紙」', '届かなかった手紙をめぐる物語。');
 
--- ratio is REAL so the client's ratio ='25' matches; sound_link gets the server's uploads URL in front when sent
+-- ratio is REAL so the client's ratio ='25' matches; movie_link as the tutorial's 1-A.mp4 (ST01, 25 %); sound_link gets the server's uploads URL in front when sent
 CREATE TABLE mt_story_volums(story_volums_id TEXT PRIMARY KEY, volum_id TEXT, story_id TEXT, thumbnail_link TEXT, title TEXT, story_condition TEXT, video_condition TEXT, ratio REAL, movie_link TEXT, sound_link TEXT, act_flg INTEGER DEFAULT 1, create_date TEXT DEFAULT CURRENT_TIMESTAMP, updated_date TEXT DEFAULT CURRENT_TIMESTAMP);
 INSERT INTO mt_story_volums(story_volums_id, volum_id, story_id, thumbnail_link, title, story_condition, video_condition, ratio, movie_link, sound_link)
 SELECT 'SV' || substr(s.story_id, 3) || v.n, 'VL0' || v.n, s.story_id, lower(s.story_id) || '_vl0' || v.n || '.png', '第' || v.n || '話' || v.t, v.n * 25, v.n * 25, v.n * 25,
- lower(s.story_id) || '_vl0' || v.n || '.mp4', 'sounds/' || lower(s.story_id) || '_vl0' || v.n || '.wav'
+ (substr(s.story_id, 3) + 0) || '-' || char(64 + v.n) || '.mp4', 'sounds/' || lower(s.story_id) || '_vl0' || v.n || '.wav'
 FROM mt_stories s, (SELECT 1 AS n, '「出会い」' AS t UNION ALL SELECT 2, '「すれ違い」' UNION ALL SELECT 3, '「告白」' UNION ALL SELECT 4, '「ふたりの未来」') v
 ORDER BY s.story_id, v.n;
 

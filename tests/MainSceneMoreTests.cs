@@ -1,0 +1,136 @@
+extern alias gameserver;
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The main scene's news, tutorial, resume, navigation and sound, played through the Player.</summary>
+public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
+{
+	public class User
+	{
+		public readonly string Name = Play.Unique("kmain"), Data;
+		public User() { Data = Play.NewUser(Name); }
+	}
+
+	readonly User user;
+	public MainSceneMoreTests(User user) { this.user = user; }
+
+	const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
+
+	// SQL on the server stand-in's own database; $1 is the first value.
+	static object Server(string sql, params object[] a)
+	{
+		Type t = typeof(gameserver::GameServerHost);
+		lock (t.GetField("gate", Hidden).GetValue(null)) {
+			SqliteCommand c = ((SqliteConnection)t.GetField("db", Hidden).GetValue(null)).CreateCommand();
+			c.CommandText = sql;
+			for (int i = 0; i < a.Length; i++) c.Parameters.AddWithValue("$" + (i + 1), a[i]);
+			return c.ExecuteScalar();
+		}
+	}
+
+	// A session of the user past the tutorial from the title to the main screen, then the commands: what was printed
+	// before the first screen, then each screen with what followed it.
+	string[] Main(params string[] then)
+	{
+		Server("UPDATE tr_users SET tutorial=1, story_id='ST01', ap=5 WHERE login_id=$1", user.Name);
+		return Play.Run(user.Data, new[] { "wait 4", "tap TopScript/buttonTapStart", "wait 3" }.Concat(then).ToArray()).Split("== screen: ");
+	}
+
+	[Fact]
+	public void NewsShowsTheEventsWithTheirBannersOnArrivalClosesAndOpensFromItsButton()
+	{
+		string[] s = Main("screen", "click 0", "screen", "tap ManagerNews/buttonNews", "wait 1", "screen");
+		for (int id = 1; id <= 2; id++)
+			Assert.Contains("label \"" + Server("SELECT description FROM mt_news_event WHERE id=$1", id) + "\"", s[1]);
+		// Each event's banner, read from persistent data, is drawn once all have loaded.
+		Assert.Equal(2, s[1].Split("texture \"\" (").Length - 1);
+		Assert.DoesNotContain("texture \"bg\"", s[2]);
+		Assert.DoesNotContain("ManagerNews/news\n", s[2]);
+		Assert.Contains("texture \"bg\"", s[3]);
+	}
+
+	[Fact]
+	public void ANewUserIsLedThroughTheTutorialToItsEnd()
+	{
+		string name = Play.Unique("ktut"), data = Play.NewData();
+		int movies = Handheld.PlayedMovies.Count;
+		// Panel numbers are taps; "w" waits (for the ghosts' slides, the voice, the reach animation, the movie), "q" answers
+		// the quiz, "s" looks at the screen.
+		var steps = "s 1 2 3 4 5 7 8 w1 9 10 11 q w1 13 14 15 w3 16 w1 17 18 w3.5 19 20 21 w1.5 22 w4 24 w2.5 25 26 27 28 w2.5 29 30 w2.5 31 32 33 34 s 35 w2 s"
+			.Split(' ').Select(c => c == "s" ? "screen" : c == "q" ? "tap MainScript/viewQuiz/buttonOptions0" : c[0] == 'w' ? "wait " + c.Substring(1) : "tap TutorialScript/tutorial" + c);
+		string[] s = Play.Run(data, Play.Registering(name, "abcd1234", new[] { "tap TopScript/buttonTapStart", "wait 3" }.Concat(steps).ToArray())).Split("== screen: ");
+		Assert.Contains("TutorialScript/tutorial1/texttutorial1", s[1]);
+		Assert.Contains("TutorialScript/tutorial35/texttutorial35", s[2]);
+		// The tutorial's story movie was played on the way.
+		Assert.Equal(movies + 1, Handheld.PlayedMovies.Count);
+		Assert.EndsWith("1-A.mp4", Handheld.PlayedMovies.Last());
+		// The end: the server cleared it, the flag is kept, the panels are gone and the news opens.
+		Assert.Equal(1L, Server("SELECT tutorial FROM tr_users WHERE login_id=$1", name));
+		Assert.Contains("tutorial35\t1", File.ReadAllText(Path.Combine(data, "playerprefs.txt")));
+		Assert.DoesNotContain("TutorialScript", s[3]);
+		Assert.Contains("ManagerNews/news\n", s[3]);
+		Assert.Contains("MainScript/ap/labelAP  \"5\"", s[3]);
+	}
+
+	[Fact]
+	public void ResumingRechecksTheMasterDownloadsAndReloadsTheSceneButNotInTheShop()
+	{
+		string[] s = Main("click 0", "tap MainScript/viewMain/buttonHeart", "wait 1", "screen", "pause", "resume", "wait 2", "screen",
+			"tap MainScript/viewMain/buttonShop", "wait 1", "pause", "resume", "wait 2", "screen");
+		Assert.Contains("[popup] ViewMainStorySet/popUpChangeStory open", s[1]);
+		Assert.Contains("pass dl zip", s[1]);
+		Assert.Contains("Done downloading", s[1]);
+		Assert.StartsWith("2-MainScene", s[2]);
+		Assert.DoesNotContain("popUpChangeStory open", s[2]);
+		Assert.DoesNotContain("pass dl zip", s[2]);
+		Assert.StartsWith("3-ShopScene", s[3]);
+	}
+
+	[Fact]
+	public void ButtonsLeadToEachSceneAndBackAndTheOfferWallOpens()
+	{
+		// A movie the server lacks keeps the movie scene up, where its back button is.
+		MovieScript.movieName = "none.mp4";
+		string[] s = Main("click 0", "tap MainScript/viewMain/buttonAppDriver", "tap MainScript/viewMain/buttonShop", "wait 1", "screen",
+			"tap ShopScript/buttonBack", "wait 1", "tap MainScript/viewMain/buttonAlbum", "wait 2", "screen",
+			"tap AlbumScript/buttonBack", "wait 1", "tap MainScript/viewMain/buttonSetting", "wait 1", "screen",
+			"tap SettingScript/buttonBack", "wait 1", "tap MainScript/viewMain/buttonSerialCode", "wait 1", "screen",
+			"tap SeriaCodeScript/buttonBack", "wait 1", "add MainScript/viewMain/buttonMovie SpriteButton+GoMovie",
+			"tap MainScript/viewMain/buttonMovie", "wait 1", "screen", "tap MovieScript/buttonBack", "wait 2", "screen",
+			"tap AlbumScript/buttonBack", "wait 1", "screen");
+		Assert.Contains("AppDriver offer wall opened for user " + Server("SELECT user_id FROM tr_users WHERE login_id=$1", user.Name) + "\n", s[0]);
+		string[] scenes = { "3-ShopScene", "4-AlbumScene", "7-SettingScene", "5-SeriaCodeScene", "6-MovieScene", "4-AlbumScene", "2-MainScene" };
+		for (int i = 0; i < scenes.Length; i++) Assert.StartsWith(scenes[i], s[i + 1]);
+		// The news button is hidden outside the main scene.
+		Assert.DoesNotContain("ManagerNews/buttonNews", s[1]);
+		Assert.Contains("ManagerNews/buttonNews", s[7]);
+	}
+
+	[Fact]
+	public void MusicAndSoundsPlayForTheTitleTapsVoicesAndTheStoryEvent()
+	{
+		FieldInfo settings = typeof(Singleton<DataSettingController>).GetField("shared", Hidden);
+		object ratio = Server("SELECT ratio_serif_quizz FROM mt_settings");
+		Server("UPDATE mt_settings SET ratio_serif_quizz=0; UPDATE tr_user_stories SET love_ratio=24 WHERE story_id='ST01' AND user_id=(SELECT user_id FROM tr_users WHERE login_id=$1)", user.Name);
+		settings.SetValue(null, null);
+		string[] s;
+		try {
+			s = Main("click 0", "tap MainScript/viewMain/talk/button_Talk", "wait 8", "screen");
+		} finally {
+			Server("UPDATE mt_settings SET ratio_serif_quizz=$1", ratio);
+			settings.SetValue(null, null);
+		}
+		Assert.Contains("sound: BGMManager/BGM1 \"BGM1\"", s[0]);
+		Assert.Contains("sound: BGMManager/SE \"SE\"", s[0]);
+		// The line's voice from persistent data, the event's sound, and the new volume's music.
+		Assert.Matches("sound: MainScript \"sn0\\d\"", s[0]);
+		Assert.Contains("sound: BGMManager/SEAnimationDrama \"SEAnimationDrama\"", s[0]);
+		string music = Path.GetFileNameWithoutExtension((string)Server("SELECT sound_link FROM mt_story_volums WHERE story_id='ST01' AND ratio=25"));
+		Assert.Contains("sound: BackgroundController \"" + music + "\"", s[0]);
+	}
+}
