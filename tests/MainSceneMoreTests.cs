@@ -1,9 +1,6 @@
-extern alias gameserver;
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
@@ -19,19 +16,8 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 	readonly User user;
 	public MainSceneMoreTests(User user) { this.user = user; }
 
-	const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
 
-	// SQL on the server stand-in's own database; $1 is the first value.
-	static object Server(string sql, params object[] a)
-	{
-		Type t = typeof(gameserver::GameServerHost);
-		lock (t.GetField("gate", Hidden).GetValue(null)) {
-			SqliteCommand c = ((SqliteConnection)t.GetField("db", Hidden).GetValue(null)).CreateCommand();
-			c.CommandText = sql;
-			for (int i = 0; i < a.Length; i++) c.Parameters.AddWithValue("$" + (i + 1), a[i]);
-			return c.ExecuteScalar();
-		}
-	}
+	static object Server(string sql, params object[] a) { return Play.Server(sql, a); }
 
 	// A session of the user past the tutorial from the title to the main screen, then the commands: what was printed
 	// before the first screen, then each screen with what followed it.
@@ -114,16 +100,13 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 	[Fact]
 	public void MusicAndSoundsPlayForTheTitleTapsVoicesAndTheStoryEvent()
 	{
-		FieldInfo settings = typeof(Singleton<DataSettingController>).GetField("shared", Hidden);
 		object ratio = Server("SELECT ratio_serif_quizz FROM mt_settings");
 		Server("UPDATE mt_settings SET ratio_serif_quizz=0; UPDATE tr_user_stories SET love_ratio=24 WHERE story_id='ST01' AND user_id=(SELECT user_id FROM tr_users WHERE login_id=$1)", user.Name);
-		settings.SetValue(null, null);
 		string[] s;
 		try {
 			s = Main("click 0", "tap MainScript/viewMain/talk/button_Talk", "wait 8", "screen");
 		} finally {
 			Server("UPDATE mt_settings SET ratio_serif_quizz=$1", ratio);
-			settings.SetValue(null, null);
 		}
 		Assert.Contains("sound: BGMManager/BGM1 \"BGM1\"", s[0]);
 		Assert.Contains("sound: BGMManager/SE \"SE\"", s[0]);

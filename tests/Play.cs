@@ -2,6 +2,7 @@ extern alias gameserver;
 using System;
 using System.IO;
 using System.Reflection;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,13 +35,37 @@ public static class Play
 		TextWriter old = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
+		Fresh();
 		try {
 			MethodInfo main = Assembly.Load("Player").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
 			main.Invoke(null, new object[] { new[] { "--server", server, "--data", data, file } });
 		} finally {
 			Console.SetOut(old);
+			Fresh();
 		}
 		return output.ToString();
+	}
+
+	const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
+
+	/// <summary>The game's statics that a new start of the app would not have: the settings read once, the timers' counters.</summary>
+	public static void Fresh()
+	{
+		typeof(Singleton<DataSettingController>).GetField("shared", Hidden).SetValue(null, null);
+		foreach (string f in new[] { "counterAP", "counterLoveItem" }) typeof(TimerUpdate).GetField(f, Hidden).SetValue(null, null);
+		((System.Collections.IDictionary)typeof(TimerUpdate).GetField("listCounter", Hidden).GetValue(null)).Clear();
+	}
+
+	/// <summary>SQL on the server stand-in's own database (user state and master rows); $1, $2 ... are the values.</summary>
+	public static object Server(string sql, params object[] a)
+	{
+		Type t = typeof(gameserver::GameServerHost);
+		lock (t.GetField("gate", Hidden).GetValue(null)) {
+			SqliteCommand c = ((SqliteConnection)t.GetField("db", Hidden).GetValue(null)).CreateCommand();
+			c.CommandText = sql;
+			for (int i = 0; i < a.Length; i++) c.Parameters.AddWithValue("$" + (i + 1), a[i]);
+			return c.ExecuteScalar();
+		}
 	}
 
 	public static readonly string[] Register = {

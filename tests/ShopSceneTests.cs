@@ -1,4 +1,3 @@
-extern alias gameserver;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +33,7 @@ public class ShopSceneTests
 		var output = new StringWriter();
 		Console.SetOut(output);
 		Console.SetIn(new Feed(at, commands));
+		Play.Fresh();
 		try {
 			Assembly.Load("Player").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
 				.Invoke(null, new object[] { new[] { "--server", Play.Url, "--data", data } });
@@ -41,6 +41,7 @@ public class ShopSceneTests
 			Console.SetOut(old);
 			Console.SetIn(oldIn);
 			SoomlaStore.PayForTests = ShopAppMart.PayForTests = ShopManager.IsAppMart = false;
+			Play.Fresh();
 		}
 		return output.ToString().Split("== screen: ");
 	}
@@ -67,17 +68,7 @@ public class ShopSceneTests
 	}
 
 	// The test's own state on the server stand-in's database; $1 is the login id.
-	static void Server(string name, string sql)
-	{
-		Type t = typeof(gameserver::GameServerHost);
-		const BindingFlags f = BindingFlags.NonPublic | BindingFlags.Static;
-		lock (t.GetField("gate", f).GetValue(null)) {
-			SqliteCommand c = ((SqliteConnection)t.GetField("db", f).GetValue(null)).CreateCommand();
-			c.CommandText = sql;
-			c.Parameters.AddWithValue("$1", name);
-			c.ExecuteNonQuery();
-		}
-	}
+	static void Server(string name, string sql) { Play.Server(sql, name); }
 
 	[Fact]
 	public void CoinPacksAnswerUnpaidUntilTheTestPays()
