@@ -1,8 +1,10 @@
 public static class MultipleMarkets
 {
-	// This build sells through Google Play (Soomla); any other answer selects AppMart.
+	// The store this build sells through: "google" is Google Play (Soomla); any other answer selects AppMart.
+	public static string market = "google";
+
 	public static string getTypeMarket ()
 	{
-		return "google";
+		return market;
 	}
 }

@@ -41,20 +41,21 @@ public class ShopSceneTests
 			Console.SetOut(old);
 			Console.SetIn(oldIn);
 			SoomlaStore.PayForTests = ShopAppMart.PayForTests = ShopManager.IsAppMart = false;
+			MultipleMarkets.market = "google";
 			Play.Fresh();
 		}
 		return output.ToString().Split("== screen: ");
 	}
 
-	// The test's own steps: the stores pay; the AppMart branch as ShopManager's public fields allow.
+	// The test's own steps: the stores pay; a build selling through AppMart, whose pack list comes with the zip.
 	static void Steps(string l)
 	{
 		if (l == "# pay") SoomlaStore.PayForTests = true;
-		if (l.StartsWith("# appmart")) {
-			ShopManager.IsAppMart = true;
-			Singleton<ShopManager>.Shared().shopAppMart = ShopAppMart.instance;
-			ShopAppMart.PayForTests = l.EndsWith("pay");
+		if (l == "# appmart") {
+			MultipleMarkets.market = "appmart";
+			ShopManager.assets = null;
 		}
+		if (l == "# appmart pay") ShopAppMart.PayForTests = true;
 	}
 
 	static object Scalar(string data, string sql)
@@ -76,7 +77,7 @@ public class ShopSceneTests
 		string data = Play.NewUser(Play.Unique("pack"));
 		string[] s = Run(data, Steps, "wait 4", "scene 3-ShopScene", "wait 1", "tap " + S + "button100", "wait 1", "screen",
 			"# pay", "tap " + S + "button2000", "wait 2", "screen",
-			"# appmart", "tap " + S + "button300", "wait 1", "screen",
+			"# appmart", "scene 3-ShopScene", "wait 1", "tap " + S + "button300", "wait 1", "screen",
 			"# appmart pay", "tap " + S + "button300", "wait 2", "screen");
 		foreach (string p in new[] { "100", "300", "500", "1000", "2000" })
 			Assert.Contains(S + "textCoin" + p + "  \"" + p + "円\"", s[1]);
