@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
@@ -138,12 +137,7 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 		Assert.StartsWith("2-MainScene", s[2]);
 		Assert.Equal(played + 1, Handheld.PlayedMovies.Count);
 		Assert.EndsWith((string)Server("SELECT movie_link FROM mt_story_volums WHERE story_id='ST01' AND ratio=50"), Handheld.PlayedMovies.Last());
-		using (var c = new SqliteConnection("Data Source=" + Path.Combine(user.Data, "user.sqlite") + ";Pooling=False")) {
-			c.Open();
-			SqliteCommand q = c.CreateCommand();
-			q.CommandText = "SELECT count(*) FROM tr_user_volums WHERE volum_id='VL02' AND story_id='ST01'";
-			Assert.Equal(1L, q.ExecuteScalar());
-		}
+		Assert.Equal(1L, Play.Local(user.Data, "SELECT count(*) FROM tr_user_volums WHERE volum_id='VL02' AND story_id='ST01'"));
 	}
 
 	[Fact]

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
-using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
 
@@ -37,16 +36,7 @@ public class OtherScenesTests : IClassFixture<OtherScenesTests.LovedUser>
 	readonly LovedUser user;
 	public OtherScenesTests(LovedUser user) { this.user = user; }
 
-	static string Db(string data, string sql)
-	{
-		using (var c = new SqliteConnection("Data Source=" + Path.Combine(data, "user.sqlite") + ";Pooling=False"))
-		{
-			c.Open();
-			var cmd = c.CreateCommand();
-			cmd.CommandText = sql;
-			return System.Convert.ToString(cmd.ExecuteScalar());
-		}
-	}
+	static string Db(string data, string sql) { return System.Convert.ToString(Play.Local(data, sql)); }
 
 	string[] Screens(params string[] commands) { return Play.Run(user.Data, commands).Split("== screen: ").Skip(1).ToArray(); }
 

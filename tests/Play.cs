@@ -1,5 +1,6 @@
 extern alias gameserver;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Microsoft.Data.Sqlite;
@@ -26,24 +27,56 @@ public static class Play
 		return dir;
 	}
 
-	public static string Run(string data, params string[] commands) { return RunAt(Url, data, commands); }
+	public static string Run(string data, params string[] commands) { return Session(Url, data, null, commands); }
 
-	public static string RunAt(string server, string data, params string[] commands)
+	/// <summary>A session whose "# ..." lines (which the Player skips) first run the test's own step.</summary>
+	public static string Run(string data, Action<string> step, params string[] commands) { return Session(Url, data, step, commands); }
+
+	public static string RunAt(string server, string data, params string[] commands) { return Session(server, data, null, commands); }
+
+	// The commands, fed one by one as standard input.
+	class Feed : TextReader
 	{
-		string file = Path.Combine(data, "commands.txt");
-		File.WriteAllLines(file, commands);
+		readonly Queue<string> lines;
+		readonly Action<string> step;
+		public Feed(Action<string> step, string[] lines) { this.step = step; this.lines = new Queue<string>(lines); }
+		public override string ReadLine()
+		{
+			if (lines.Count == 0) return null;
+			string l = lines.Dequeue();
+			if (l.StartsWith("#") && step != null) step(l);
+			return l;
+		}
+	}
+
+	static string Session(string server, string data, Action<string> step, string[] commands)
+	{
 		TextWriter old = Console.Out;
+		TextReader oldIn = Console.In;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
+		Console.SetIn(new Feed(step, commands));
 		Fresh();
 		try {
 			MethodInfo main = Assembly.Load("Player").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-			main.Invoke(null, new object[] { new[] { "--server", server, "--data", data, file } });
+			main.Invoke(null, new object[] { new[] { "--server", server, "--data", data } });
 		} finally {
 			Console.SetOut(old);
+			Console.SetIn(oldIn);
 			Fresh();
 		}
 		return output.ToString();
+	}
+
+	/// <summary>One value read from a data folder's SQLite file (the user DB unless named).</summary>
+	public static object Local(string data, string sql, string file = "user.sqlite")
+	{
+		using (var c = new SqliteConnection("Data Source=" + Path.Combine(data, file) + ";Pooling=False")) {
+			c.Open();
+			SqliteCommand q = c.CreateCommand();
+			q.CommandText = sql;
+			return q.ExecuteScalar();
+		}
 	}
 
 	const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
-using Microsoft.Data.Sqlite;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -11,40 +8,14 @@ public class ShopSceneTests
 {
 	const string S = "ShopScript/";
 
-	// Commands fed one by one; a "# ..." line (which the Player skips) first runs the test's own step.
-	class Feed : TextReader
-	{
-		readonly Queue<string> lines;
-		readonly Action<string> at;
-		public Feed(Action<string> at, string[] lines) { this.at = at; this.lines = new Queue<string>(lines); }
-		public override string ReadLine()
-		{
-			if (lines.Count == 0) return null;
-			string l = lines.Dequeue();
-			if (l.StartsWith("#")) at(l);
-			return l;
-		}
-	}
-
 	static string[] Run(string data, Action<string> at, params string[] commands)
 	{
-		TextWriter old = Console.Out;
-		TextReader oldIn = Console.In;
-		var output = new StringWriter();
-		Console.SetOut(output);
-		Console.SetIn(new Feed(at, commands));
-		Play.Fresh();
 		try {
-			Assembly.Load("Player").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)
-				.Invoke(null, new object[] { new[] { "--server", Play.Url, "--data", data } });
+			return Play.Run(data, at, commands).Split("== screen: ");
 		} finally {
-			Console.SetOut(old);
-			Console.SetIn(oldIn);
 			SoomlaStore.PayForTests = ShopAppMart.PayForTests = ShopManager.IsAppMart = false;
 			MultipleMarkets.market = "google";
-			Play.Fresh();
 		}
-		return output.ToString().Split("== screen: ");
 	}
 
 	// The test's own steps: the stores pay; a build selling through AppMart, whose pack list comes with the zip.
@@ -56,16 +27,6 @@ public class ShopSceneTests
 			ShopManager.assets = null;
 		}
 		if (l == "# appmart pay") ShopAppMart.PayForTests = true;
-	}
-
-	static object Scalar(string data, string sql)
-	{
-		using (var c = new SqliteConnection("Data Source=" + Path.Combine(data, "user.sqlite") + ";Pooling=False")) {
-			c.Open();
-			var cmd = c.CreateCommand();
-			cmd.CommandText = sql;
-			return cmd.ExecuteScalar();
-		}
 	}
 
 	// The test's own state on the server stand-in's database; $1 is the login id.
@@ -89,7 +50,7 @@ public class ShopSceneTests
 		Assert.Contains("OnBuyComplete:False::::data:coin_3", s[2]);
 		Assert.Contains("Shop PurchaseCoinWithAppmart2:coin_3", s[3]);
 		Assert.Contains(S + "coinNumber  \"33\"", s[4]);
-		Assert.Equal(33L, Scalar(data, "SELECT coin FROM tr_users"));
+		Assert.Equal(33L, Play.Local(data, "SELECT coin FROM tr_users"));
 		Assert.Equal("coin_20", Singleton<ShopManager>.Shared().GetListItems()[4].ItemId);
 	}
 
@@ -113,7 +74,7 @@ public class ShopSceneTests
 		Assert.DoesNotContain(S + "popupBuyHeal", s[5]);
 		Assert.Contains(S + "coinNumber  \"0\"", s[5]);
 		Assert.Contains(S + "textHealNumberItem  \"1\"", s[5]);
-		Assert.Equal(1L, Scalar(data, "SELECT quantity FROM tr_user_items WHERE item_id='IT01'"));
+		Assert.Equal(1L, Play.Local(data, "SELECT quantity FROM tr_user_items WHERE item_id='IT01'"));
 	}
 
 	[Fact]

@@ -5,22 +5,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 public class TopSceneTests
 {
 	const string Reg = "TopScript/groupRegister/", Res = "TopScript/groupRestore/";
-
-	static object Scalar(string db, string sql)
-	{
-		using (var c = new SqliteConnection("Data Source=" + db + ";Pooling=False")) {
-			c.Open();
-			var cmd = c.CreateCommand();
-			cmd.CommandText = sql;
-			return cmd.ExecuteScalar();
-		}
-	}
 
 	// The screens a session printed, in order.
 	static string[] Screens(string output) { return output.Split("== screen: ")[1..]; }
@@ -32,7 +21,7 @@ public class TopSceneTests
 		string screen = Play.Run(data, "wait 4", "screen");
 		Assert.Contains("TopScript/menuSelect/buttonRegister", screen);
 		Assert.DoesNotContain("PopupNetwork open", screen);
-		Assert.Equal(12L, Scalar(Path.Combine(data, "master.sqlite"), "SELECT count(*) FROM mt_story_volums"));
+		Assert.Equal(12L, Play.Local(data, "SELECT count(*) FROM mt_story_volums", "master.sqlite"));
 		Assert.True(File.Exists(Path.Combine(data, "images/story/st03_vl04.png")));
 		Assert.NotEmpty(Directory.GetFiles(Path.Combine(data, "voice"), "*.wav", SearchOption.AllDirectories));
 	}
@@ -93,7 +82,7 @@ public class TopSceneTests
 		Assert.Contains(Res + "groupError/buttonErrorOK", s[1]);
 		Assert.Contains(Res + "groupComplete/buttonCompleteOK", s[2]);
 		Assert.Contains("TopScript/buttonTapStart", s[3]);
-		Assert.Equal(name, Scalar(Path.Combine(data, "user.sqlite"), "SELECT login_id FROM tr_users"));
+		Assert.Equal(name, Play.Local(data, "SELECT login_id FROM tr_users"));
 	}
 
 	[Fact]

@@ -29,24 +29,19 @@ public class iTween : MonoBehaviour
 	public static void RotateBy(GameObject target, Hashtable args) { Launch(target, "rotate", args); }
 	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, "value", args); }
 
-	public static void MoveFrom(GameObject target, Hashtable args)
-	{
-		Transform t = target.transform;
-		Dictionary<string, object> a = Clean(args);
-		Vector3 cur = t.position;
-		t.position = Target(a, "position", cur);
-		a["position"] = cur;
-		Add(target, "move", a);
-	}
+	public static void MoveFrom(GameObject target, Hashtable args) { From(target, "move", "position", args); }
+	public static void ScaleFrom(GameObject target, Hashtable args) { From(target, "scale", "scale", args); }
 
-	public static void ScaleFrom(GameObject target, Hashtable args)
+	// Jumps to the given values at once, then tweens back to where the object was.
+	static void From(GameObject target, string type, string key, Hashtable args)
 	{
 		Transform t = target.transform;
 		Dictionary<string, object> a = Clean(args);
-		Vector3 cur = t.localScale;
-		t.localScale = Target(a, "scale", cur);
-		a["scale"] = cur;
-		Add(target, "scale", a);
+		Vector3 cur = type == "move" ? t.position : t.localScale;
+		Vector3 from = Target(a, key, cur);
+		if (type == "move") t.position = from; else t.localScale = from;
+		a[key] = cur;
+		Add(target, type, a);
 	}
 
 	static void Launch(GameObject target, string type, Hashtable args) { Add(target, type, Clean(args)); }
