@@ -22,6 +22,9 @@ static class Program
 		Engine.Reset(data);
 		Engine.Log = Console.WriteLine;
 		AudioSource.Started = (s, c) => Console.WriteLine("sound: " + PathOf(s.gameObject) + " " + Quote(c.name));
+		Handheld.Played = p => Console.WriteLine("movie: " + p);
+		Engine.URLOpened = u => Console.WriteLine("url: " + u);
+		AndroidJavaObject.Mailed = a => Console.WriteLine("mail: " + a);
 		bool own = url == null;
 		if (own) url = "http://127.0.0.1:" + GameServerHost.Start(0, Path.Combine(data, "server")) + "/";
 		if (!url.EndsWith("/")) url += "/";

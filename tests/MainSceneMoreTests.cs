@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -30,21 +31,27 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 	[Fact]
 	public void NewsShowsTheEventsWithTheirBannersOnArrivalClosesAndOpensFromItsButton()
 	{
-		string[] s = Main("screen", "click 0", "screen", "tap ManagerNews/buttonNews", "wait 1", "screen");
+		string shop = "tap MainScript/viewMain/buttonShop";
+		string[] s = Main("screen", shop, "wait 1", "screen", "click 0", "screen", "tap ManagerNews/buttonNews", "wait 1", "screen",
+			"click 0", shop, "wait 1", "screen");
 		for (int id = 1; id <= 2; id++)
 			Assert.Contains("label \"" + Server("SELECT description FROM mt_news_event WHERE id=$1", id) + "\"", s[1]);
 		// Each event's banner, read from persistent data, is drawn once all have loaded.
 		Assert.Equal(2, s[1].Split("texture \"\" (").Length - 1);
-		Assert.DoesNotContain("texture \"bg\"", s[2]);
-		Assert.DoesNotContain("ManagerNews/news\n", s[2]);
-		Assert.Contains("texture \"bg\"", s[3]);
+		// The open news covers the scene's buttons; closed, it lets the shop open.
+		Assert.StartsWith("2-MainScene", s[2]);
+		Assert.Contains("ManagerNews/news\n", s[2]);
+		Assert.DoesNotContain("texture \"bg\"", s[3]);
+		Assert.DoesNotContain("ManagerNews/news\n", s[3]);
+		Assert.Contains("texture \"bg\"", s[4]);
+		Assert.StartsWith("3-ShopScene", s[5]);
+		Assert.DoesNotContain("Exception", string.Join("", s));
 	}
 
 	[Fact]
 	public void ANewUserIsLedThroughTheTutorialToItsEnd()
 	{
 		string name = Play.Unique("ktut"), data = Play.NewData();
-		int movies = Handheld.PlayedMovies.Count;
 		// Panel numbers are taps; "w" waits (for the ghosts' slides, the voice, the reach animation, the movie), "q" answers
 		// the quiz, "s" looks at the screen.
 		var steps = "s 1 2 3 4 5 7 8 w1 9 10 11 q w1 13 14 15 w3 16 w1 17 18 w3.5 19 20 21 w1.5 22 w4 24 w2.5 25 26 27 28 w2.5 29 30 w2.5 31 32 33 34 s 35 w2 s"
@@ -53,8 +60,7 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 		Assert.Contains("TutorialScript/tutorial1/texttutorial1", s[1]);
 		Assert.Contains("TutorialScript/tutorial35/texttutorial35", s[2]);
 		// The tutorial's story movie was played on the way.
-		Assert.Equal(movies + 1, Handheld.PlayedMovies.Count);
-		Assert.EndsWith("1-A.mp4", Handheld.PlayedMovies.Last());
+		Assert.Single(Regex.Matches(string.Join("", s), "movie: .*/1-A.mp4\n"));
 		// The end: the server cleared it, the flag is kept, the panels are gone and the news opens.
 		Assert.Equal(1L, Server("SELECT tutorial FROM tr_users WHERE login_id=$1", name));
 		Assert.Contains("tutorial35\t1", File.ReadAllText(Path.Combine(data, "playerprefs.txt")));
@@ -101,19 +107,20 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 	public void MusicAndSoundsPlayForTheTitleTapsVoicesAndTheStoryEvent()
 	{
 		object ratio = Server("SELECT ratio_serif_quizz FROM mt_settings");
-		Server("UPDATE mt_settings SET ratio_serif_quizz=0; UPDATE tr_user_stories SET love_ratio=24 WHERE story_id='ST01' AND user_id=(SELECT user_id FROM tr_users WHERE login_id=$1)", user.Name);
+		Server("UPDATE mt_settings SET ratio_serif_quizz=0; UPDATE tr_user_stories SET love_ratio=24.5 WHERE story_id='ST01' AND user_id=(SELECT user_id FROM tr_users WHERE login_id=$1)", user.Name);
 		string[] s;
 		try {
 			s = Main("click 0", "tap MainScript/viewMain/talk/button_Talk", "wait 8", "screen");
 		} finally {
 			Server("UPDATE mt_settings SET ratio_serif_quizz=$1", ratio);
 		}
-		Assert.Contains("sound: BGMManager/BGM1 \"BGM1\"", s[0]);
+		// The title music starts once.
+		Assert.Single(Regex.Matches(s[0], "sound: BGMManager/BGM1 "));
 		Assert.Contains("sound: BGMManager/SE \"SE\"", s[0]);
 		// The line's voice from persistent data, the event's sound, and the new volume's music.
 		Assert.Matches("sound: MainScript \"sn0\\d\"", s[0]);
 		Assert.Contains("sound: BGMManager/SEAnimationDrama \"SEAnimationDrama\"", s[0]);
 		string music = Path.GetFileNameWithoutExtension((string)Server("SELECT sound_link FROM mt_story_volums WHERE story_id='ST01' AND ratio=25"));
-		Assert.Contains("sound: BackgroundController \"" + music + "\"", s[0]);
+		Assert.Equal("sound: BackgroundController \"" + music + "\"", Regex.Match(s[0], "sound: BackgroundController .*").Value);
 	}
 }

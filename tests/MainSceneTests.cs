@@ -76,8 +76,8 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 		Assert.Equal(love, Love());
 		Assert.Contains("labelAP  \"0\"", s[7]);
 		Assert.Contains("txtLovePercent  \"" + love.ToString("0.0"), s[7]);
-		// Without the love-double time the gain shown is the single one.
-		Assert.Contains("goodAnswer  \"+0.5%\"", s[7]);
+		// Without the love-double time the gain shown is the single one, the line's own.
+		Assert.Contains("goodAnswer  \"+" + line[2] + "%\"", s[7]);
 		Assert.Contains("[popup] TalkShowShopSDK open", s[7]);
 		Assert.Equal(0L, Server("SELECT ap FROM tr_users WHERE login_id=$1"));
 	}
@@ -129,14 +129,15 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 	[Fact]
 	public void ReachingHalfTheLoveUnlocksTheVolumeShowsItAndPlaysItsMovie()
 	{
-		int played = Handheld.PlayedMovies.Count;
-		string[] s = Main(0, new[] { Talk, "wait 1.9", "screen", "wait 6", "screen" }, Ratio + "49" + Mine);
+		string[] s = Main(0, new[] { Talk, "wait 1.9", "screen", "wait 6", "screen" }, Ratio + "49.5" + Mine);
 		Assert.Contains("ShowVideoAnimation/text1mesh  \"第2話\"", s[1]);
 		Assert.Contains("ShowVideoAnimation/text2mesh  \"「すれ違い」\"", s[1]);
 		Assert.Contains("50%", Regex.Match(s[1], "text3mesh  \".*\"").Value);
 		Assert.StartsWith("2-MainScene", s[2]);
-		Assert.Equal(played + 1, Handheld.PlayedMovies.Count);
-		Assert.EndsWith((string)Server("SELECT movie_link FROM mt_story_volums WHERE story_id='ST01' AND ratio=50"), Handheld.PlayedMovies.Last());
+		// The movie is played before the scene returns.
+		string movie = Regex.Match(s[1], "\nmovie: file://(.+)\n").Groups[1].Value;
+		Assert.Equal(Path.Combine(user.Data, (string)Server("SELECT movie_link FROM mt_story_volums WHERE story_id='ST01' AND ratio=50")), movie);
+		Assert.Single(Regex.Matches(string.Join("", s), "movie: "));
 		Assert.Equal(1L, Play.Local(user.Data, "SELECT count(*) FROM tr_user_volums WHERE volum_id='VL02' AND story_id='ST01'"));
 	}
 

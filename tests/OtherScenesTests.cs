@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 
 /// <summary>The album, serial-code, movie and settings scenes, played by one user whose first story is at 100 %.</summary>
@@ -52,6 +51,7 @@ public class OtherScenesTests : IClassFixture<OtherScenesTests.LovedUser>
 		Assert.Equal(6, Regex.Matches(s[0], @"\] button").Count);
 		Assert.Contains("[3] button \"\" (334,480,", s[0]);
 		Assert.Contains(Third, s[0]);
+		Assert.Contains("texture \"bg_gray_transp\"", s[0]);
 		Assert.DoesNotContain(Third, s[1]);
 		Assert.Contains("label \"第三章「秋の手紙」\"", s[1]);
 		// The third story needs the second at 100 % first; the second can be set.
@@ -66,13 +66,13 @@ public class OtherScenesTests : IClassFixture<OtherScenesTests.LovedUser>
 	[Fact]
 	public void AnUnlockedVolumeIsDownloadedPlayedAndPlayedAgainFromTheFileThere()
 	{
-		int n = Handheld.PlayedMovies.Count;
-		string[] s = Screens("wait 3", "scene 4-AlbumScene", "wait 2", "click 0", "wait 6", "click 0", "wait 1", "screen");
+		string output = Play.Run(user.Data, "wait 3", "scene 4-AlbumScene", "wait 2", "click 0", "wait 6", "click 0", "wait 1", "screen");
 		System.DateTime end = System.DateTime.Now;
-		Assert.StartsWith("4-AlbumScene", s[0]);
-		Assert.Equal(n + 2, Handheld.PlayedMovies.Count);
-		string file = Handheld.PlayedMovies.Last().Substring("file://".Length);
-		Assert.Equal(file, Handheld.PlayedMovies[n].Substring("file://".Length));
+		Assert.Contains("== screen: 4-AlbumScene", output);
+		string[] played = Regex.Matches(output, "movie: file://(.+)\n").Select(m => m.Groups[1].Value).ToArray();
+		Assert.Equal(2, played.Length);
+		string file = played[1];
+		Assert.Equal(file, played[0]);
 		Assert.Equal(user.Data, Path.GetDirectoryName(file));
 		Assert.Contains("ftyp", File.ReadAllText(file));
 		// The second time the server has nothing newer: the file written for the first play, 6 s before, is played.
@@ -82,17 +82,18 @@ public class OtherScenesTests : IClassFixture<OtherScenesTests.LovedUser>
 	[Fact]
 	public void WithoutTheServerTheAlbumAndTheMovieShowTheirRetryPopups()
 	{
-		int n = Handheld.PlayedMovies.Count;
-		string[] s = Play.RunAt("http://127.0.0.1:1/", user.Data, "scene 4-AlbumScene", "wait 1", "screen", "scene 6-MovieScene", "wait 1", "click 0", "wait 1", "screen")
-			.Split("== screen: ").Skip(1).ToArray();
+		string output = Play.RunAt("http://127.0.0.1:1/", user.Data, "scene 4-AlbumScene", "wait 1", "screen", "scene 6-MovieScene", "wait 1", "click 0", "wait 1", "screen");
+		string[] s = output.Split("== screen: ").Skip(1).ToArray();
 		Assert.Contains("texture \"texturePopup\"", s[0]);
+		Assert.Contains("texture \"textnetwork\"", s[0]);
 		Assert.Contains("[0] button", s[0]);
 		Assert.DoesNotContain("进行度", s[0]);
 		// The retry asks again and the popup stays; nothing is played.
 		Assert.StartsWith("6-MovieScene", s[1]);
 		Assert.Contains("[0] button", s[1]);
 		Assert.DoesNotContain("label", s[1]);
-		Assert.Equal(n, Handheld.PlayedMovies.Count);
+		Assert.Contains("texture \"textnetwork\"", s[1]);
+		Assert.DoesNotContain("movie: ", output);
 	}
 
 	[Fact]
@@ -113,13 +114,12 @@ public class OtherScenesTests : IClassFixture<OtherScenesTests.LovedUser>
 	[Fact]
 	public void SettingsShowTheLoginAndOpenHelpMailAndSerialCode()
 	{
-		int mails = AndroidJavaObject.Intents.Count;
 		string[] s = Screens("wait 3", "scene 7-SettingScene", "wait 1", "screen",
 			"tap SettingScript/helpBtn", "tap SettingScript/mailBtn", "tap SettingScript/serialBtn", "wait 1", "screen");
 		Assert.Contains("userNameTxt  \"" + user.Name + "\"", s[0]);
 		Assert.Contains("passTxt  \"abcd1234\"", s[0]);
-		Assert.Single(Engine.OpenedURLs);
-		Assert.StartsWith("mailto:", AndroidJavaObject.Intents[mails]);
+		Assert.Contains("\nurl: http://help.example/help.html\n", s[0]);
+		Assert.Contains("\nmail: info@support.example\n", s[0]);
 		Assert.StartsWith("5-SeriaCodeScene", s[1]);
 	}
 }

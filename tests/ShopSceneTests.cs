@@ -128,6 +128,9 @@ public class ShopSceneTests
 		Assert.Contains("[popup] TalkShowShopSDK open", s[1]);
 		Assert.DoesNotContain("TalkShowShopSDK", s[2]);
 		Assert.Contains("show adfuri", s[1]);
+		// The ad's close reaches TalkShopManager.
+		Assert.Contains("close adk AdfurikunIntersAdClose", s[1]);
+		Assert.DoesNotContain("no receiver", string.Join("", s));
 		Assert.Equal(new[] { 0 }, ads.intersShown);
 		Assert.Contains("[popup] TalkShowShopSDK open", s[3]);
 		Assert.DoesNotContain("SetupButtonBanner/listObj0", s[4]);

@@ -14,11 +14,11 @@ INSERT INTO mt_ap_talk(ap_talk_id, character_id, ap, number) VALUES(1, 'CHAR01',
 
 CREATE TABLE mt_serif_normal(serif_normal_id TEXT PRIMARY KEY, ratio_random INTEGER, text TEXT, pattern INTEGER, love REAL, voice TEXT, act_flg INTEGER DEFAULT 1, create_date TEXT DEFAULT CURRENT_TIMESTAMP, updated_date TEXT DEFAULT CURRENT_TIMESTAMP);
 INSERT INTO mt_serif_normal(serif_normal_id, ratio_random, text, pattern, love, voice) VALUES
-('SN01', 30, 'おはよう！今日もいい天気だね。', 1, 1, 'sn01.wav'),
-('SN02', 25, 'ねえ、最近どんな本を読んでるの？', 4, 1.5, 'sn02.wav'),
-('SN03', 20, 'あなたと話していると、時間を忘れちゃう。', 5, 2, 'sn03.wav'),
-('SN04', 15, 'ちょっと疲れちゃった…でも、もう少しがんばるね。', 6, 1, 'sn04.wav'),
-('SN05', 10, 'また明日も会いに来てくれる？', 7, 3, 'sn05.wav');
+('SN01', 30, 'おはよう！今日もいい天気だね。', 1, 0.5, 'sn01.wav'),
+('SN02', 25, 'ねえ、最近どんな本を読んでるの？', 4, 0.5, 'sn02.wav'),
+('SN03', 20, 'あなたと話していると、時間を忘れちゃう。', 5, 0.5, 'sn03.wav'),
+('SN04', 15, 'ちょっと疲れちゃった…でも、もう少しがんばるね。', 6, 0.5, 'sn04.wav'),
+('SN05', 10, 'また明日も会いに来てくれる？', 7, 0.5, 'sn05.wav');
 
 CREATE TABLE mt_serif_quizz(quizz_id TEXT PRIMARY KEY, text_quizz TEXT, pattern INTEGER, voice TEXT, act_flg INTEGER DEFAULT 1, create_date TEXT DEFAULT CURRENT_TIMESTAMP, updated_date TEXT DEFAULT CURRENT_TIMESTAMP);
 INSERT INTO mt_serif_quizz(quizz_id, text_quizz, pattern, voice) VALUES

@@ -1,13 +1,12 @@
 // Stand-in for Unity 4's AndroidJavaClass/AndroidJavaObject: a device stand-in answering the plugin calls src makes, from this machine.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		// Mail intents the plugin was asked to open, as "mailto:" URIs.
-		public static List<string> Intents = new List<string>();
+		// For the host: told of the address of each mail the plugin was asked to open.
+		public static Action<string> Mailed;
 		public readonly string className;
 
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
@@ -23,7 +22,7 @@ namespace UnityEngine
 			switch (methodName)
 			{
 				case "GetDeviceName": return (ReturnType)(object)Environment.MachineName;
-				case "OpenPluginEmail": Intents.Add("mailto:" + args[1]); return (ReturnType)(object)1;
+				case "OpenPluginEmail": if (Mailed != null) Mailed((string)args[1]); return (ReturnType)(object)1;
 			}
 			throw new Exception("java.lang.NoSuchMethodError: " + className + "." + methodName);
 		}

@@ -20,7 +20,7 @@ namespace UnityEngine
 		public static bool isLoadingLevel { get { return Engine.building || Engine.pendingLevel != null; } }
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }
 
-		public static void OpenURL(string url) { Engine.OpenedURLs.Add(url); }
+		public static void OpenURL(string url) { if (Engine.URLOpened != null) Engine.URLOpened(url); }
 		public static void Quit() { Engine.Quit(); }
 	}
 }

@@ -15,7 +15,8 @@ namespace UnityEngine
 		public static Action<string> SceneBuilder;
 		public static List<string> SceneNames = new List<string>();
 		public static Action<string> Log = Console.WriteLine;
-		public static List<string> OpenedURLs = new List<string>();
+		// Told of each link that Application.OpenURL opens.
+		public static Action<string> URLOpened;
 		// Seconds per frame when above 0; otherwise the real time elapsed.
 		public static float FixedDelta;
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -40,7 +41,7 @@ namespace UnityEngine
 		public static void Reset(string dataPath)
 		{
 			foreach (GameObject g in objects) Kill(g);
-			objects.Clear(); monos.Clear(); unawoken.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); OpenedURLs.Clear();
+			objects.Clear(); monos.Clear(); unawoken.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
 			pendingLevel = null;
 			building = awaking = inFrame = loading = false;
 			Application.loadedLevelName = "";
@@ -121,6 +122,8 @@ namespace UnityEngine
 				foreach (GameObject g in objects.ToArray())
 					if (g.transform.p == null && !g.keep) Kill(g);
 				Sweep();
+				// As in Unity, the first scene that the player loads gets no OnLevelWasLoaded.
+				bool first = Application.loadedLevelName == "";
 				Application.loadedLevelName = name;
 				Application.loadedLevel = Math.Max(0, SceneNames.IndexOf(name));
 				building = true;
@@ -128,7 +131,7 @@ namespace UnityEngine
 				catch (Exception e) { Report(e); }
 				finally { building = false; }
 				AwakeNew();
-				Each("OnLevelWasLoaded", false, Application.loadedLevel);
+				if (!first) Each("OnLevelWasLoaded", false, Application.loadedLevel);
 				Flush();
 			}
 			finally { loading = false; }

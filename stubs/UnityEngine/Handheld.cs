@@ -1,5 +1,5 @@
-// Stand-in for Unity 4's Handheld: full-screen movies are recorded for the host instead of played.
-using System.Collections.Generic;
+// Stand-in for Unity 4's Handheld: full-screen movies are told to the host instead of played.
+using System;
 
 namespace UnityEngine
 {
@@ -9,12 +9,13 @@ namespace UnityEngine
 
 	public class Handheld
 	{
-		public static List<string> PlayedMovies = new List<string>();
+		// For the host: told of each movie that plays, so it can show what is seen.
+		public static Action<string> Played;
 
 		public static bool PlayFullScreenMovie(string path, Color bgColor = default(Color),
 			FullScreenMovieControlMode controlMode = FullScreenMovieControlMode.Full, FullScreenMovieScalingMode scalingMode = FullScreenMovieScalingMode.AspectFit)
 		{
-			PlayedMovies.Add(path);
+			if (Played != null) Played(path);
 			return true;
 		}
 	}
