@@ -141,8 +141,7 @@ public class MainAPIController {
 
         SingletonBehaviour<ServiceAPI>.shared.api_request(url, parameters, RequestMethod.POST, (node_data, status_code) => {
 			
-			// Point stays 0 on failure, and that 0 is still written locally before the callback
-			// runs.
+			// Point stays 0 on failure, and only a success is written locally.
 			float point = 0.0f;
 
             MainScript.addString(string.Format("[MainAPIController] -UpdateLovePoint /status_code : " + status_code));
@@ -160,7 +159,8 @@ public class MainAPIController {
 			// The local store is updated only when a callback is given.
 			if(oncomplete != null)
 			{
-                MainDataController.SetLovePointForCurrentStory(point);
+                if(status_code == StatusCode.Success)
+                    MainDataController.SetLovePointForCurrentStory(point);
                 MainScript.addString(string.Format("[MainAPIController] - SetLovePointForCurrentStory /love_point : " + point));
                 oncomplete(point, status_code);
 			}

@@ -122,14 +122,13 @@ public class MainDataController {
 
         if (!isStartGame)
         {
-            // Weighted pick: with ratios 30 and 70, a roll of 10 picks the first and 50 the
-            // second. A roll equal to a boundary, such as 0 or 30, matches no range and keeps the
-            // first serif.
+            // Weighted pick: with ratios 30 and 70, a roll of 0 to 29 picks the first and 30 to
+            // 99 the second.
             float rand = UnityEngine.Random.Range(0, 100);
             float temp = 0;
             foreach (MT_SERIF_NORMAL _serif in list_serifs)
             {
-                if (rand > temp && rand < temp + _serif.ratio_random)
+                if (rand >= temp && rand < temp + _serif.ratio_random)
                 {
                     serifNormal = _serif;
                     break;
@@ -244,16 +243,14 @@ public class MainDataController {
 			if (table != null && table.Rows.Count > 0) {
 				foreach(DataRow tmp in table.Rows)
 				{
-					// One object is reused, so every list entry refers to the same instance
-					// holding the last row's values.
+					mt_story_volum = new MT_STORY_VOLUMS ();
 					mt_story_volum.Initialize (tmp);
 					listMTStoryVolumn.Add(mt_story_volum);
 				}
 				
 				IEnumerable<MT_STORY_VOLUMS> tmp1 = listMTStoryVolumn;
-				// The sorted sequence is not used; the title comes from the unsorted list.
 				tmp1 = tmp1.OrderBy(_tmp => _tmp.volum_id);
-				title = listMTStoryVolumn[0].title;
+				title = tmp1.First().title;
 			}	
 		}catch(Exception)
 		{

@@ -89,6 +89,8 @@ public class MovieScript : MonoBehaviour
             }
             else {
                 isShowNetworkErrorPopup = true;
+                isShowLoading = false;
+                yield break;
             }
         }
 

@@ -113,6 +113,7 @@ public class RegisterScript : MonoBehaviour
 	{
 		string name = inputFieldName.text;
 		nameInvalid.SetActive (false);
+		nameExisted.SetActive (false);
 		if (string.IsNullOrEmpty (name) || Utilities.CheckTextContaintEmoticon (name)) {
 			nameInvalid.SetActive (true);
 			return;

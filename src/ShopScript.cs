@@ -469,8 +469,8 @@ public class ShopScript : MonoBehaviour {
 	{
         Loading.SetActive (true);
 
-		buttonPopupUseHeal.enabled = false;
-		buttonPopupCancelHeal.enabled = false;
+		buttonPopupBuyUseHeal.enabled = false;
+		buttonPopupBuyCancelHeal.enabled = false;
        
 		shopAPIController.SwapCoinToHealApOrHeartLove(tr_user.user_id.ToString(),tr_user_token.token_value,list_mt_exchange_coin_item[0].ec_id,OnCompleteSwapCoinToHealApOrHeartLove);
 	}
@@ -485,7 +485,7 @@ public class ShopScript : MonoBehaviour {
         Loading.SetActive (true);
 
 		buttonPopupBuyUseHeart.enabled = false;
-		buttonPopupCancelHeart.enabled = false;
+		buttonPopupBuyCancelHeart.enabled = false;
 
 		shopAPIController.SwapCoinToHealApOrHeartLove(tr_user.user_id.ToString(),tr_user_token.token_value,list_mt_exchange_coin_item[1].ec_id,OnCompleteSwapCoinToHealApOrHeartLove);
 	}
@@ -541,9 +541,6 @@ public class ShopScript : MonoBehaviour {
 					"''"
 				)); 
 
-				buttonPopupUseHeal.enabled = true;
-				buttonPopupCancelHeal.enabled = true;
-
 				if (ShopQuantityAp > 0) {
 					buttonUseHeal.enabled = true;
 				} else {
@@ -565,8 +562,6 @@ public class ShopScript : MonoBehaviour {
 					"''", 
 					"''"
 				));
-				buttonPopupBuyUseHeart.enabled = true;
-				buttonPopupCancelHeart.enabled = true;
 				popupBuyHeart.Hide ();
 				buttonUseHeart.enabled = true;
 			}
@@ -595,6 +590,10 @@ public class ShopScript : MonoBehaviour {
 			PopupNetwork.popup.ShowPopup (status_code);
 
 		}
+        buttonPopupBuyUseHeal.enabled = true;
+        buttonPopupBuyCancelHeal.enabled = true;
+        buttonPopupBuyUseHeart.enabled = true;
+        buttonPopupBuyCancelHeart.enabled = true;
         Loading.SetActive(false);
 		// Reloads the user so later taps read the coin value just saved.
 		tr_user =TopDataController.getUser ();

@@ -445,6 +445,7 @@ public class TutorialScript2 : MonoBehaviour
 		ap.SetActive (true);
 
 		this.AnimationFadeIn (ghostTutorial31, positionGhostFadeIn31, 0f, "OncompleteGhost31");
+		labelCoin.gameObject.SetActive (true);
 		labelCoin.text = "0";
 		tutorial30.gameObject.SetActive (false);
 		tutorial31.gameObject.SetActive (true);

@@ -59,6 +59,8 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 		string[] s = Play.Run(data, Play.Registering(name, "abcd1234", new[] { "tap TopScript/buttonTapStart", "wait 3" }.Concat(steps).ToArray())).Split("== screen: ");
 		Assert.Contains("TutorialScript/tutorial1/texttutorial1", s[1]);
 		Assert.Contains("TutorialScript/tutorial35/texttutorial35", s[2]);
+		// The coin number shows again from panel 30 on, and after the tutorial.
+		Assert.Contains("MainScript/coin/txtCoinNumber  \"5\"", s[2]);
 		// The tutorial's story movie was played on the way.
 		Assert.Single(Regex.Matches(string.Join("", s), "movie: .*/1-A.mp4\n"));
 		// The end: the server cleared it, the flag is kept, the panels are gone and the news opens.
@@ -67,6 +69,7 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 		Assert.DoesNotContain("TutorialScript", s[3]);
 		Assert.Contains("ManagerNews/news\n", s[3]);
 		Assert.Contains("MainScript/ap/labelAP  \"5\"", s[3]);
+		Assert.Contains("MainScript/coin/txtCoinNumber  \"5\"", s[3]);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -41,12 +42,17 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 			Ratio + "25" + Mine + ";" +
 			"UPDATE mt_settings SET ratio_serif_quizz=$2", quiz);
 		if (state != "") Server(state, a);
+		string url = Play.Proxy(t => cut && t.Contains("updateLoveRatio"), out TcpListener listener);
 		try {
-			return Play.Run(user.Data, new[] { "wait 4", "tap TopScript/buttonTapStart", "wait 3", News }.Concat(then).ToArray()).Split("== screen: ");
+			return Play.RunAt(url, user.Data, l => cut = true, new[] { "wait 4", "tap TopScript/buttonTapStart", "wait 3", News }.Concat(then).ToArray()).Split("== screen: ");
 		} finally {
+			listener.Stop();
 			Server("UPDATE mt_settings SET ratio_serif_quizz=$2", ratio);
 		}
 	}
+
+	// After the test's own step ("# ..."), the love updates are lost on the way to the server.
+	bool cut;
 
 	const string Ratio = "UPDATE tr_user_stories SET love_ratio=",
 		Mine = " WHERE story_id='ST01' AND user_id=(SELECT user_id FROM tr_users WHERE login_id=$1)";
@@ -86,7 +92,8 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 	public void QuizShowsItsAnswersAndAGoodThenABadResultWithTheirLove()
 	{
 		string[] s = Main(100, new[] { Talk, "wait 1", "screen", "tap MainScript/viewQuiz/buttonOptions2", "wait 2", "screen",
-			"wait 4", Talk, "wait 1", "tap MainScript/viewQuiz/buttonOptions0", "wait 2", "screen" });
+			"wait 4", Talk, "wait 1", "tap MainScript/viewQuiz/buttonOptions0", "wait 2", "screen",
+			"wait 4", Talk, "wait 1", "# the love update is lost", "tap MainScript/viewQuiz/buttonOptions1", "wait 4", "tap MainScript/viewMain/buttonHeart", "wait 1", "screen" });
 		// Each button carries its answer; the first position (the best) is the last button.
 		string best = Regex.Match(s[1], "buttonOptions2/label  \"(.+?)\"").Groups[1].Value;
 		Assert.Equal(5L, Server("SELECT love FROM mt_serif_quizz_result WHERE text_choose=$2 AND position=1", best));
@@ -95,6 +102,8 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 		Assert.Contains("[popup] MainScript/viewBadChoice open", s[3]);
 		int bad = int.Parse(Regex.Match(s[3], "badAnswer  \"(-\\d+)%\"").Groups[1].Value);
 		Assert.Equal(30 + bad, Love());
+		// A failed update leaves the love that the game holds as it was.
+		Assert.Contains("popUpChangeStory/loveRatio  \"" + Love().ToString("0.0") + "%\"", s[4]);
 	}
 
 	[Fact]
@@ -124,6 +133,8 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 		Assert.Contains("txtLovePercent  \"" + Love("ST02").ToString("0.0"), s[2]);
 		Assert.Contains("[popup] ViewMainStorySet/popUpChangeStory open", s[2]);
 		Assert.Contains("popUpChangeStory/loveRatio  \"" + Love("ST02").ToString("0.0") + "%\"", s[2]);
+		// With no volume unlocked yet the title is the first volume's.
+		Assert.Contains("第1話\\n「出会い」", s[2]);
 	}
 
 	[Fact]
@@ -144,11 +155,7 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 	[Fact]
 	public void VolumesUnlockOneLevelPerCallAndTheLoveDoubleCountsDownFromTheHeart()
 	{
-		string dir = Play.NewData();
-		foreach (string f in new[] { "master.sqlite", "user.sqlite" }) File.Copy(Path.Combine(user.Data, f), Path.Combine(dir, f));
-		Engine.Reset(dir);
-		TopDataController.ResetUserData();
-		Play.Fresh();
+		Offline();
 		ILocalData.UserDBQuery().excuteNonQuery("DELETE FROM tr_user_volums");
 		// Each call unlocks at most the next volume, 25 love further on.
 		Assert.Equal(0, VolumControl.getVolumByCurrentLove(24));
@@ -164,5 +171,34 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 		Assert.True(TimeLove.CheckLoveDouble(used.AddSeconds(660)) < 0);
 		Play.Fresh();
 		TopDataController.ResetUserData();
+	}
+
+	[Fact]
+	public void EachRollFrom0To99PicksTheLineWhoseRatioRangeHoldsIt()
+	{
+		Offline();
+		var lines = ILocalData.MasterDBQuery().excuteQuery("SELECT * FROM mt_serif_normal").Rows.Cast<DataRow>()
+			.Select(r => (id: (string)r["serif_normal_id"], ratio: Convert.ToInt32(r["ratio_random"]))).ToList();
+		Assert.Equal(100, lines.Sum(l => l.ratio));
+		UnityEngine.Random.seed = 7;
+		int[] rolls = Enumerable.Range(0, 2000).Select(i => UnityEngine.Random.Range(0, 100)).ToArray();
+		Assert.Equal(100, rolls.Distinct().Count());
+		UnityEngine.Random.seed = 7;
+		foreach (int roll in rolls) {
+			int i = 0;
+			for (int start = 0; roll >= start + lines[i].ratio; i++) start += lines[i].ratio;
+			Assert.Equal(lines[i].id, MainDataController.getSerif(25).serif_normal_id);
+		}
+		TopDataController.ResetUserData();
+	}
+
+	// The user's master and user DBs, copied for the game's classes to read here without the Player.
+	void Offline()
+	{
+		string dir = Play.NewData();
+		foreach (string f in new[] { "master.sqlite", "user.sqlite" }) File.Copy(Path.Combine(user.Data, f), Path.Combine(dir, f));
+		Engine.Reset(dir);
+		TopDataController.ResetUserData();
+		Play.Fresh();
 	}
 }

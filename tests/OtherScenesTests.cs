@@ -97,6 +97,28 @@ public class OtherScenesTests : IClassFixture<OtherScenesTests.LovedUser>
 	}
 
 	[Fact]
+	public void AFailedVideoDownloadShowsTheErrorPopupWhoseOkRetries()
+	{
+		bool down = true;
+		string url = Play.Proxy(t => down && t.Contains("/videos/"), out System.Net.Sockets.TcpListener listener);
+		MovieScript.movieName = "1-A.mp4";
+		MovieScript.lastScene = "4-AlbumScene";
+		string[] s;
+		try {
+			s = Play.RunAt(url, user.Data, l => down = false, "wait 3", "scene 6-MovieScene", "wait 2", "screen", "# the videos are back", "click 0", "wait 3", "screen")
+				.Split("== screen: ");
+		} finally {
+			listener.Stop();
+		}
+		Assert.StartsWith("6-MovieScene", s[1]);
+		Assert.Contains("texture \"textnetwork\"", s[1]);
+		Assert.DoesNotContain("movie: ", s[0]);
+		// The OK asks again, and the second download is played.
+		Assert.Contains("movie: file://" + Path.Combine(user.Data, "1-A.mp4") + "\n", s[1]);
+		Assert.StartsWith("4-AlbumScene", s[2]);
+	}
+
+	[Fact]
 	public void SerialCodeGivesCoinsOnceAndRefusesEmptyOrUsedCodes()
 	{
 		int coin = int.Parse(Db(user.Data, "SELECT coin FROM tr_users"));

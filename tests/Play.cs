@@ -2,7 +2,10 @@ extern alias gameserver;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using Microsoft.Data.Sqlite;
 using Xunit;
 
@@ -33,6 +36,8 @@ public static class Play
 	public static string Run(string data, Action<string> step, params string[] commands) { return Session(Url, data, step, commands); }
 
 	public static string RunAt(string server, string data, params string[] commands) { return Session(server, data, null, commands); }
+
+	public static string RunAt(string server, string data, Action<string> step, params string[] commands) { return Session(server, data, step, commands); }
 
 	// The commands, fed one by one as standard input.
 	class Feed : TextReader
@@ -132,6 +137,34 @@ public static class Play
 		string data = NewData();
 		Assert.Contains("TopScript/buttonTapStart", Run(data, Registering(name, "abcd1234", "screen")));
 		return data;
+	}
+
+	/// <summary>A loopback address passing requests to the server, but dropping those whose text drop answers true for.</summary>
+	public static string Proxy(Func<string, bool> drop, out TcpListener listener)
+	{
+		int back = new Uri(Url).Port;
+		var l = listener = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		new Thread(() => {
+			try {
+				for (;;) {
+					TcpClient c = l.AcceptTcpClient(), s = new TcpClient("127.0.0.1", back);
+					s.GetStream().CopyToAsync(c.GetStream());
+					new Thread(() => {
+						var b = new byte[1 << 16];
+						try {
+							for (int n; (n = c.GetStream().Read(b)) > 0; ) {
+								if (drop(System.Text.Encoding.ASCII.GetString(b, 0, n))) break;
+								s.GetStream().Write(b, 0, n);
+							}
+						} catch (Exception) { }
+						c.Close();
+						s.Close();
+					}) { IsBackground = true }.Start();
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		return "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
 	}
 
 	public static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }

@@ -57,11 +57,16 @@ public class ShopSceneTests
 	[Fact]
 	public void ExchangeCoinsForTheHealAndHeartItems()
 	{
-		string data = Play.NewUser(Play.Unique("swap"));
+		string name = Play.Unique("swap"), data = Play.NewUser(name);
+		Server(name, "UPDATE tr_users SET ap=3 WHERE login_id=$1");
 		string[] s = Run(data, Steps, "wait 4", "scene 3-ShopScene", "wait 1", "tap " + S + "buttonBuyHeal", "wait 1", "screen",
 			"tap " + S + "popupBuyHeal/buttonPopupBuyCancelHeal", "wait 1", "# pay", "tap " + S + "button100", "wait 2",
 			"tap " + S + "buttonBuyHeart", "wait 1", "screen", "tap " + S + "popupBuyHeart/buttonPopupBuyUseHeart", "wait 2", "screen",
-			"tap " + S + "buttonBuyHeal", "wait 1", "screen", "tap " + S + "popupBuyHeal/buttonPopupBuyUseHeal", "wait 2", "screen");
+			"tap " + S + "buttonBuyHeal", "wait 1", "screen", "tap " + S + "popupBuyHeal/buttonPopupBuyUseHeal", "wait 2", "screen",
+			// With no coins left both exchanges are refused; the popups still open and close.
+			"tap " + S + "buttonBuyHeal", "wait 1", "tap " + S + "popupBuyHeal/buttonPopupBuyUseHeal", "wait 2",
+			"tap " + S + "buttonBuyHeart", "wait 1", "tap " + S + "popupBuyHeart/buttonPopupBuyUseHeart", "wait 2", "screen",
+			"tap " + S + "buttonUseHeal", "wait 1", "tap " + S + "popupHeal/buttonPopupCancelHeal", "wait 1", "screen");
 		Assert.Contains("[popup] " + S + "popupBuyHeal open", s[1]);
 		Assert.Contains("textPopupBuyAp  \"コインが足りません", s[1]);
 		Assert.Contains("[popup] " + S + "popupBuyHeart open", s[2]);
@@ -75,6 +80,8 @@ public class ShopSceneTests
 		Assert.Contains(S + "coinNumber  \"0\"", s[5]);
 		Assert.Contains(S + "textHealNumberItem  \"1\"", s[5]);
 		Assert.Equal(1L, Play.Local(data, "SELECT quantity FROM tr_user_items WHERE item_id='IT01'"));
+		Assert.DoesNotContain(S + "popupBuy", s[6]);
+		Assert.DoesNotContain(S + "popupHeal", s[7]);
 	}
 
 	[Fact]

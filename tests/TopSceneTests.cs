@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Xunit;
 
 public class TopSceneTests
@@ -68,6 +65,7 @@ public class TopSceneTests
 		string name = Play.Unique("res"), data = Play.NewData();
 		Play.NewUser(name);
 		string[] s = Screens(Play.Run(data, Play.Registering(name, "abcd1234", "screen",
+			"tap " + Reg + "groupNameEnter/inputFieldName", "type", "tap " + Reg + "groupNameEnter/buttonNameEnterConfirm", "screen",
 			"tap " + Reg + "groupNameEnter/buttonNameEnterCancel",
 			"tap TopScript/menuSelect/buttonRestore",
 			"tap " + Res + "groupEnter/textUsername", "type " + name,
@@ -79,42 +77,24 @@ public class TopSceneTests
 			"tap " + Res + "groupEnter/buttonEnterOK", "tap " + Res + "groupConfirm/buttonConfirmOK", "wait 3", "screen",
 			"tap " + Res + "groupComplete/buttonCompleteOK", "screen")));
 		Assert.Contains("groupNameEnter/nameExisted", s[0]);
-		Assert.Contains(Res + "groupError/buttonErrorOK", s[1]);
-		Assert.Contains(Res + "groupComplete/buttonCompleteOK", s[2]);
-		Assert.Contains("TopScript/buttonTapStart", s[3]);
+		// The next confirm clears it: an empty name is only invalid.
+		Assert.Contains("groupNameEnter/nameInvalid", s[1]);
+		Assert.DoesNotContain("nameExisted", s[1]);
+		Assert.Contains(Res + "groupError/buttonErrorOK", s[2]);
+		Assert.Contains(Res + "groupComplete/buttonCompleteOK", s[3]);
+		Assert.Contains("TopScript/buttonTapStart", s[4]);
 		Assert.Equal(name, Play.Local(data, "SELECT login_id FROM tr_users"));
 	}
 
 	[Fact]
 	public void NetworkPopupRetriesTheSyncAndShowsOnAFailedRegister()
 	{
-		// A loopback port passing requests to the server, but dropping the first master check and every register.
-		int back = new Uri(Play.Url).Port, checks = 0;
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		new Thread(() => {
-			try {
-				for (;;) {
-					TcpClient c = listener.AcceptTcpClient(), s = new TcpClient("127.0.0.1", back);
-					s.GetStream().CopyToAsync(c.GetStream());
-					new Thread(() => {
-						var b = new byte[1 << 16];
-						try {
-							for (int n; (n = c.GetStream().Read(b)) > 0; ) {
-								string t = Encoding.ASCII.GetString(b, 0, n);
-								if (t.Contains("Users/register") || t.Contains("checkMasterTablesModify") && checks++ == 0) break;
-								s.GetStream().Write(b, 0, n);
-							}
-						} catch (Exception) { }
-						c.Close();
-						s.Close();
-					}) { IsBackground = true }.Start();
-				}
-			} catch (Exception) { }
-		}) { IsBackground = true }.Start();
+		// The server behind a loopback port that drops the first master check and every register.
+		int checks = 0;
+		string url = Play.Proxy(t => t.Contains("Users/register") || t.Contains("checkMasterTablesModify") && checks++ == 0, out TcpListener listener);
 		string output;
 		try {
-			output = Play.RunAt("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/", Play.NewData(),
+			output = Play.RunAt(url, Play.NewData(),
 				new[] { "wait 3", "screen", "tap PopupNetwork/buttonOK", "wait 5", "screen" }.Concat(Play.Registering(Play.Unique("net"), "abcd1234", "screen")).ToArray());
 		} finally {
 			listener.Stop();

@@ -241,7 +241,9 @@ namespace UnityEngine
 
 	public sealed class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		static System.Random rng = new System.Random();
+		// As in Unity, a seed makes the rolls that follow repeat.
+		public static int seed { set { rng = new System.Random(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		// The upper bound is exclusive for ints and inclusive for floats, as in Unity.
 		public static int Range(int min, int max) { return min >= max ? min : rng.Next(min, max); }
