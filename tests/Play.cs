@@ -54,6 +54,8 @@ public static class Play
 		}
 	}
 
+	const float Frame = 0.015f;
+
 	static string Session(string server, string data, Action<string> step, string[] commands)
 	{
 		TextWriter old = Console.Out;
@@ -62,12 +64,16 @@ public static class Play
 		Console.SetOut(output);
 		Console.SetIn(new Feed(step, commands));
 		Fresh();
+		// Frames of a fixed length, no longer than the Player's pause between frames: what a test sees in its waits
+		// does not hang on the machine's speed, and the server's clock never runs behind the game's.
+		UnityEngine.Engine.FixedDelta = Frame;
 		try {
 			MethodInfo main = Assembly.Load("Player").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
 			main.Invoke(null, new object[] { new[] { "--server", server, "--data", data } });
 		} finally {
 			Console.SetOut(old);
 			Console.SetIn(oldIn);
+			UnityEngine.Engine.FixedDelta = 0;
 			Fresh();
 		}
 		return output.ToString();

@@ -91,11 +91,12 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		// Frames until that much real time has passed.
+		// Frames until that much time has passed: real time, or with frames of a fixed length the game's time.
 		public static void Run(float seconds)
 		{
 			var sw = System.Diagnostics.Stopwatch.StartNew();
-			do { Frame(); System.Threading.Thread.Sleep(15); } while (sw.Elapsed.TotalSeconds < seconds);
+			float end = Time.time + seconds;
+			do { Frame(); System.Threading.Thread.Sleep(15); } while (FixedDelta > 0 ? Time.time < end : sw.Elapsed.TotalSeconds < seconds);
 		}
 
 		public static void Pause(bool paused)
