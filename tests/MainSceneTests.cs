@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -42,11 +41,9 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 			Ratio + "25" + Mine + ";" +
 			"UPDATE mt_settings SET ratio_serif_quizz=$2", quiz);
 		if (state != "") Server(state, a);
-		string url = Play.Proxy(t => cut && t.Contains("updateLoveRatio"), out TcpListener listener);
 		try {
-			return Play.RunAt(url, user.Data, l => cut = true, new[] { "wait 4", "tap TopScript/buttonTapStart", "wait 3", News }.Concat(then).ToArray()).Split("== screen: ");
+			return Play.RunDropping(t => cut && t.Contains("updateLoveRatio"), user.Data, l => cut = true, new[] { "wait 4", "tap TopScript/buttonTapStart", "wait 3", News }.Concat(then).ToArray()).Split("== screen: ");
 		} finally {
-			listener.Stop();
 			Server("UPDATE mt_settings SET ratio_serif_quizz=$2", ratio);
 		}
 	}

@@ -100,16 +100,10 @@ public class OtherScenesTests : IClassFixture<OtherScenesTests.LovedUser>
 	public void AFailedVideoDownloadShowsTheErrorPopupWhoseOkRetries()
 	{
 		bool down = true;
-		string url = Play.Proxy(t => down && t.Contains("/videos/"), out System.Net.Sockets.TcpListener listener);
 		MovieScript.movieName = "1-A.mp4";
 		MovieScript.lastScene = "4-AlbumScene";
-		string[] s;
-		try {
-			s = Play.RunAt(url, user.Data, l => down = false, "wait 3", "scene 6-MovieScene", "wait 2", "screen", "# the videos are back", "click 0", "wait 3", "screen")
-				.Split("== screen: ");
-		} finally {
-			listener.Stop();
-		}
+		string[] s = Play.RunDropping(t => down && t.Contains("/videos/"), user.Data, l => down = false,
+			"wait 3", "scene 6-MovieScene", "wait 2", "screen", "# the videos are back", "click 0", "wait 3", "screen").Split("== screen: ");
 		Assert.StartsWith("6-MovieScene", s[1]);
 		Assert.Contains("texture \"textnetwork\"", s[1]);
 		Assert.DoesNotContain("movie: ", s[0]);

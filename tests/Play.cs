@@ -37,8 +37,6 @@ public static class Play
 
 	public static string RunAt(string server, string data, params string[] commands) { return Session(server, data, null, commands); }
 
-	public static string RunAt(string server, string data, Action<string> step, params string[] commands) { return Session(server, data, step, commands); }
-
 	// The commands, fed one by one as standard input.
 	class Feed : TextReader
 	{
@@ -145,11 +143,11 @@ public static class Play
 		return data;
 	}
 
-	/// <summary>A loopback address passing requests to the server, but dropping those whose text drop answers true for.</summary>
-	public static string Proxy(Func<string, bool> drop, out TcpListener listener)
+	/// <summary>A session through a loopback port that passes requests to the server, but drops those whose text drop answers true for.</summary>
+	public static string RunDropping(Func<string, bool> drop, string data, Action<string> step, params string[] commands)
 	{
 		int back = new Uri(Url).Port;
-		var l = listener = new TcpListener(IPAddress.Loopback, 0);
+		var l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
 		new Thread(() => {
 			try {
@@ -170,7 +168,11 @@ public static class Play
 				}
 			} catch (Exception) { }
 		}) { IsBackground = true }.Start();
-		return "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
+		try {
+			return Session("http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/", data, step, commands);
+		} finally {
+			l.Stop();
+		}
 	}
 
 	public static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 6); }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using Xunit;
 
 public class TopSceneTests
@@ -91,14 +90,8 @@ public class TopSceneTests
 	{
 		// The server behind a loopback port that drops the first master check and every register.
 		int checks = 0;
-		string url = Play.Proxy(t => t.Contains("Users/register") || t.Contains("checkMasterTablesModify") && checks++ == 0, out TcpListener listener);
-		string output;
-		try {
-			output = Play.RunAt(url, Play.NewData(),
-				new[] { "wait 3", "screen", "tap PopupNetwork/buttonOK", "wait 5", "screen" }.Concat(Play.Registering(Play.Unique("net"), "abcd1234", "screen")).ToArray());
-		} finally {
-			listener.Stop();
-		}
+		string output = Play.RunDropping(t => t.Contains("Users/register") || t.Contains("checkMasterTablesModify") && checks++ == 0, Play.NewData(), null,
+			new[] { "wait 3", "screen", "tap PopupNetwork/buttonOK", "wait 5", "screen" }.Concat(Play.Registering(Play.Unique("net"), "abcd1234", "screen")).ToArray());
 		string[] screens = Screens(output);
 		Assert.Contains("[popup] PopupNetwork open", screens[0]);
 		Assert.Contains("通信エラー", screens[0]);
