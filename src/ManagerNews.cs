@@ -71,6 +71,7 @@ public class ManagerNews : MonoBehaviour
 			News.list_mt_new_event [i].description = ReplaceEnterText (News.list_mt_new_event [i].description);
 		}
 		news.SetActive (true);
+		news.GetComponent<News> ().LoadBanner ();
 	}
 	
 	public void SetActiveNews ()

@@ -56,7 +56,6 @@ public class News : MonoBehaviour
 		// Banners load only when there are events; listCount stays zero otherwise, which also
 		// equals count and enables banner drawing.
 		if (list_mt_new_event.Count > 0) {
-			listCount = list_mt_new_event.Count;
 			LoadBanner ();
 		}
 		if (user.tutorial == 1) {
@@ -65,8 +64,13 @@ public class News : MonoBehaviour
 	}
 
 
-	private void LoadBanner ()
+	// Also called by ManagerNews each time it reloads the list and opens the news, so the banners
+	// and the measured height follow the list that is drawn.
+	public void LoadBanner ()
 	{
+		listCount = list_mt_new_event.Count;
+		count = 0;
+		checkMaxheight = false;
 		listBanner = new List<Texture2D> ();
 		for (int i = 0; i < list_mt_new_event.Count; i++) {
 			// Loads run asynchronously, so banners are added in completion order, not list order,
@@ -143,8 +147,8 @@ public class News : MonoBehaviour
 				float heightRatio = listNewsScrollRect.width;	
 				buttonTalk = GameObject.Find ("button_Talk");
 				buttonTalk.GetComponent<BoxCollider2D> ().enabled = false;
-				// Content height is measured once on the first draw and reused, since it must
-				// match the per-item spacing below.
+				// Content height is measured on the first draw after LoadBanner and reused, since it
+				// must match the per-item spacing below.
 				if (!checkMaxheight) {
 					Rect tmp = new Rect (0, 0, listNewsScrollRect.width, 0);
 					for (int i = 0; i < list_mt_new_event.Count; i++) {

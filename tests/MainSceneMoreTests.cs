@@ -22,18 +22,30 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 
 	// A session of the user past the tutorial from the title to the main screen, then the commands: what was printed
 	// before the first screen, then each screen with what followed it.
-	string[] Main(params string[] then)
+	string[] Main(params string[] then) { return Main(null, then); }
+
+	string[] Main(Action<string> step, params string[] then)
 	{
 		Server("UPDATE tr_users SET tutorial=1, story_id='ST01', ap=5 WHERE login_id=$1", user.Name);
-		return Play.Run(user.Data, new[] { "wait 4", "tap TopScript/buttonTapStart", "wait 3" }.Concat(then).ToArray()).Split("== screen: ");
+		return Play.Run(user.Data, step, new[] { "wait 4", "tap TopScript/buttonTapStart", "wait 3" }.Concat(then).ToArray()).Split("== screen: ");
 	}
 
 	[Fact]
 	public void NewsShowsTheEventsWithTheirBannersOnArrivalClosesAndOpensFromItsButton()
 	{
 		string shop = "tap MainScript/viewMain/buttonShop";
-		string[] s = Main("screen", shop, "wait 1", "screen", "click 0", "screen", "tap ManagerNews/buttonNews", "wait 1", "screen",
-			"click 0", shop, "wait 1", "screen");
+		string[] s;
+		try {
+			// Two new events are published while the game runs; the resume's master check brings them and their banners.
+			s = Main(l => { Server("INSERT INTO mt_news_event(id, title, description, image, url, date_from, date_to) VALUES " +
+					"(3, 't3', 'event three', 'news03.png', '', '2024-06-01 00:00:00', '2099-12-31 23:59:59'), (4, 't4', 'event four', 'news04.png', '', '2024-07-01 00:00:00', '2099-12-31 23:59:59')");
+					Play.NewMasters(); },
+				"screen", shop, "wait 1", "screen", "click 0", "screen", "tap ManagerNews/buttonNews", "wait 1", "screen",
+				"click 0", shop, "wait 1", "screen", "tap ShopScript/buttonBack", "wait 1", "# new events", "pause", "resume", "wait 4",
+				"tap ManagerNews/buttonNews", "wait 1", "drag 320 500 0 2000", "wait 1", "screen", "click 0", "tap MainScript/viewMain/talk/button_Talk", "wait 1", "screen");
+		} finally {
+			Server("DELETE FROM mt_news_event WHERE id > 2");
+		}
 		for (int id = 1; id <= 2; id++)
 			Assert.Contains("label \"" + Server("SELECT description FROM mt_news_event WHERE id=$1", id) + "\"", s[1]);
 		// Each event's banner, read from persistent data, is drawn once all have loaded.
@@ -45,6 +57,17 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 		Assert.DoesNotContain("ManagerNews/news\n", s[3]);
 		Assert.Contains("texture \"bg\"", s[4]);
 		Assert.StartsWith("3-ShopScene", s[5]);
+		// After the resume all four events are listed with their banners, and the list scrolls until the last banner
+		// is whole inside the view (the bg is drawn 1.1 times as high); closed, it lets the talk spend an AP.
+		Assert.Contains("Done downloading ... " + Path.Combine(user.Data, "images/event/news04.png"), s[5]);
+		foreach (string d in new[] { "event three", "event four" }) Assert.Contains("label \"" + d + "\"", s[6]);
+		var banners = Regex.Matches(s[6], @"texture """" \(\d+,(-?\d+),\d+,(\d+)\)");
+		Match bg = Regex.Match(s[6], @"texture ""bg"" \(\d+,(\d+),\d+,(\d+)\)");
+		Assert.Equal(4, banners.Count);
+		Assert.True(int.Parse(banners[3].Groups[1].Value) + int.Parse(banners[3].Groups[2].Value) <= int.Parse(bg.Groups[1].Value) + int.Parse(bg.Groups[2].Value) / 1.1);
+		Assert.Contains("[0] button", s[6]);
+		Assert.Contains("MainScript/ap/labelAP  \"4\"", s[7]);
+		Assert.DoesNotContain("texture \"bg\"", s[7]);
 		Assert.DoesNotContain("Exception", string.Join("", s));
 	}
 

@@ -110,6 +110,12 @@ public static class Play
 		}
 	}
 
+	/// <summary>New master data on the server stand-in: its stamp moves to now, so the game's next check downloads again.</summary>
+	public static void NewMasters()
+	{
+		typeof(gameserver::GameServerHost).GetField("stamp", Hidden).SetValue(null, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+	}
+
 	public static readonly string[] Register = {
 		"wait 4",
 		"tap TopScript/menuSelect/buttonRegister",
