@@ -62,9 +62,9 @@ public class ManagerNews : MonoBehaviour
 
 	private void OnTapButtonNews (object sender)//定义函数和event对应
 	{
-		// Flips the shared flag even though the popup is always shown here, so the next
-		// SetActiveNews call reads it as closed.
-		checkActive = !checkActive;
+		// The popup is always shown here, so the flag says shown and the next SetActiveNews
+		// call closes it.
+		checkActive = true;
 		News.scrollPosition.y = 0;
 		News.list_mt_new_event = MainDataController.getListMTNewEvent ();
 		for (int i = 0; i < News.list_mt_new_event.Count; i++) {

@@ -76,9 +76,10 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 	{
 		string name = Play.Unique("ktut"), data = Play.NewData();
 		// Panel numbers are taps; "w" waits (for the ghosts' slides, the voice, the reach animation, the movie), "q" answers
-		// the quiz, "s" looks at the screen.
-		var steps = "s 1 2 3 4 5 7 8 w1 9 10 11 q w1 13 14 15 w3 16 w1 17 18 w3.5 19 20 21 w1.5 22 w4 24 w2.5 25 26 27 28 w2.5 29 30 w2.5 31 32 33 34 s 35 w2 s"
-			.Split(' ').Select(c => c == "s" ? "screen" : c == "q" ? "tap MainScript/viewQuiz/buttonOptions0" : c[0] == 'w' ? "wait " + c.Substring(1) : "tap TutorialScript/tutorial" + c);
+		// the quiz, "s" looks at the screen, "n" taps the news button (shown from the start), "c" closes the news.
+		var steps = "s n 1 2 3 4 5 7 8 w1 9 10 11 q w1 13 14 15 w3 16 w1 17 18 w3.5 19 20 21 w1.5 22 w4 24 w2.5 25 26 27 28 w2.5 29 30 w2.5 31 32 33 34 s 35 w2 s c w1 s"
+			.Split(' ').Select(c => c == "s" ? "screen" : c == "q" ? "tap MainScript/viewQuiz/buttonOptions0" : c == "n" ? "tap ManagerNews/buttonNews" : c == "c" ? "click 0"
+				: c[0] == 'w' ? "wait " + c.Substring(1) : "tap TutorialScript/tutorial" + c);
 		string[] s = Play.Run(data, Play.Registering(name, "abcd1234", new[] { "tap TopScript/buttonTapStart", "wait 3" }.Concat(steps).ToArray())).Split("== screen: ");
 		Assert.Contains("TutorialScript/tutorial1/texttutorial1", s[1]);
 		Assert.Contains("TutorialScript/tutorial35/texttutorial35", s[2]);
@@ -93,6 +94,8 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 		Assert.Contains("ManagerNews/news\n", s[3]);
 		Assert.Contains("MainScript/ap/labelAP  \"5\"", s[3]);
 		Assert.Contains("MainScript/coin/txtCoinNumber  \"5\"", s[3]);
+		// Its close button closes it at once.
+		Assert.DoesNotContain("ManagerNews/news\n", s[4]);
 	}
 
 	[Fact]
