@@ -56,18 +56,21 @@ public class TalkShopManager : MonoBehaviour {
     {
         Debug.Log("close adk AdfurikunIntersAdClose");
         AdfurikunUtility.instance.cancelIntersAd();
+        OnCloseComplete();
     }
 
     void AdfurikunIntersAdCustomClose(int index)
     {
         Debug.Log("close adk AdfurikunIntersAdCustomClose");
         AdfurikunUtility.instance.cancelIntersAd();
+        OnCloseComplete();
     }
 
     void AdfurikunIntersAdNotDisplayed(int index)
     {
         Debug.Log("close adk AdfurikunIntersAdNotDisplayed");
         AdfurikunUtility.instance.cancelIntersAd();
+        OnCloseComplete();
     }
     #endregion
 }

@@ -133,7 +133,8 @@ public class ShopSceneTests
 			"tap TalkShowShopSDK/buttonSDK", "wait 2", "screen", talk, "wait 1", "screen",
 			"# banner off", "screen", "# banner on", "screen", "tap TalkShowShopSDK/buttonShop", "wait 2", "screen");
 		Assert.Contains("[popup] TalkShowShopSDK open", s[1]);
-		Assert.DoesNotContain("TalkShowShopSDK", s[2]);
+		// The ad's close leaves the prompt closed, ready to open again.
+		Assert.Contains("[popup] TalkShowShopSDK\n", s[2]);
 		Assert.Contains("show adfuri", s[1]);
 		// The ad's close reaches TalkShopManager.
 		Assert.Contains("close adk AdfurikunIntersAdClose", s[1]);
