@@ -553,8 +553,8 @@ public class TutorialScript : MonoBehaviour {
 
 	private void OnCompleteTutorial(StatusCode statuscode) {
 		// Only success sets the local flag, closes the tutorial and marks the user record with
-		// tutorial = 1. On any other status only the loading overlay is hidden, and panel 28 stays
-		// hidden.
+		// tutorial = 1. On any other status panel 28 shows again, so a tap sends the request
+		// again.
 		if (statuscode == StatusCode.Success) {
 				
 			// This flag is saved before the record update, so the check in
@@ -565,6 +565,7 @@ public class TutorialScript : MonoBehaviour {
 			
 
 			coin.SetActive (true);
+			ap.SetActive (true);
 			
 			talk.SetActive (true);
 			time.SetActive (true);
@@ -580,7 +581,9 @@ public class TutorialScript : MonoBehaviour {
 			// recorded under it.
 			TrackController.startPartyTrack ();
 			TrackController.trackTutorialFinish ();
-		} 
+		} else {
+			tutorial28.gameObject.SetActive (true);
+		}
 		
 		loading.SetActive (false);
 	}

@@ -489,7 +489,7 @@ public class TutorialScript2 : MonoBehaviour
 	private void OnTapTutorial34 (object sender)
 	{
 		coin.SetActive (true);
-		labelCoin.color = colorApPercent;
+		labelCoin.color = colorCoin;
 		
 		tutorial34.gameObject.SetActive (false);
 
@@ -555,7 +555,7 @@ public class TutorialScript2 : MonoBehaviour
 			TrackController.startPartyTrack ();
 			TrackController.trackTutorialFinish ();
 		}
-		else if (statuscode == StatusCode.Failed)
+		else if (statuscode == StatusCode.Failed || statuscode == StatusCode.RequestTimeOut)
 		{
 			// Request is passed as the retry action, which resends the same FinishTutorial call
 			// with the same callback.
