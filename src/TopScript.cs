@@ -165,11 +165,11 @@ public class TopScript : MonoBehaviour
         }
         else if (status_code == StatusCode.DeviceIDInvalid)
         {
-
+            showNetworkError();
         }
         else if (status_code == StatusCode.DeviceTypeInvalid)
         {
-
+            showNetworkError();
         }
         else if (status_code == StatusCode.RequestTimeOut || status_code == StatusCode.Failed)
         {

@@ -101,5 +101,9 @@ public class TopSceneTests
 		Assert.Contains("[popup] PopupNetwork open", screens[2]);
 		Assert.Contains(Reg + "groupPWComplete", screens[2]);
 		Assert.DoesNotContain("buttonTapStart", screens[2]);
+		// A device whose id reads empty is refused by the device check: the error popup shows.
+		string none = Play.NewData();
+		File.WriteAllText(Path.Combine(none, "device_id.txt"), "");
+		Assert.Contains("[popup] PopupNetwork open", Play.Run(none, "wait 4", "screen"));
 	}
 }
