@@ -71,13 +71,14 @@ public class News : MonoBehaviour
 		listCount = list_mt_new_event.Count;
 		count = 0;
 		checkMaxheight = false;
-		listBanner = new List<Texture2D> ();
+		listBanner = new List<Texture2D> (new Texture2D[list_mt_new_event.Count]);
 		for (int i = 0; i < list_mt_new_event.Count; i++) {
-			// Loads run asynchronously, so banners are added in completion order, not list order,
-			// and failed loads are skipped.
+			// Loads run asynchronously, so each banner is put at its event's index, whatever the
+			// completion order, and failed loads are skipped.
+			int index = i;
 			StartCoroutine (FileUtilities.LoadFile (Application.persistentDataPath + "/images/event/" + list_mt_new_event [i].image, (Texture2D obj) => {
 				if (obj != null) {
-					listBanner.Add (obj);
+					listBanner [index] = obj;
 					count++;
 				}
 			}));			

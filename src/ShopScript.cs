@@ -106,18 +106,19 @@ public class ShopScript : MonoBehaviour {
     {
     }
     /// <summary>
-    /// Hides the loading overlay on any frame after the app regains focus, so a store UI that never
-    /// calls back still leaves the screen usable.
+    /// Hides the loading overlay on the first frame after the app regains focus, so a store UI that
+    /// never calls back still leaves the screen usable.
     /// </summary>
     void Update ()
     {
         if (pasuss)
         {
             Loading.SetActive (false);
+            pasuss = false;
         }
     }
     /// <summary>
-    /// Unity passes true when the app gains focus, so pasuss is true while focused despite the
+    /// Unity passes true when the app gains focus, so pasuss is set on gaining focus despite the
     /// parameter name.
     /// </summary>
     void OnApplicationFocus (bool pause)
@@ -412,10 +413,11 @@ public class ShopScript : MonoBehaviour {
 	}
     /// <summary>
     /// The sender's tag picks the pack, so this works only after the store callback has filled
-    /// items and set the tags.
+    /// items and set the tags; a tap before that does nothing.
     /// </summary>
     private void OnTapBuy(object sender)
     {
+        if (items == null) return;
         Loading.SetActive (true);
 
         var button = (SpriteButton)sender;
@@ -605,7 +607,7 @@ public class ShopScript : MonoBehaviour {
 		list_tr_user_items = ShopDataController.getListTRUserItem ();
 		if (list_tr_user_items.Count != 0) {
 			foreach (TR_USER_ITEMS item in list_tr_user_items) {
-				if (item.item_id == ITemHeartLove) {
+				if (item.item_id == ITemHeartLove && item.quantity > 0) {
 					quantityTextHeart.text = item.quantity.ToString ();
 					// Shows the count before and after using one, e.g. 3 becomes 2.
 					quantityRemainTextHeart.text = (item.quantity - 1).ToString ();
