@@ -64,7 +64,7 @@ public class GuiHelper
     #region Text
     /// <summary>
     /// One style is shared and changed by every drawText call, and each call resets what it uses.
-    /// The font is loaded only when textStyle is null.
+    /// Each call loads its own font into it.
     /// </summary>
     public static GUIStyle textStyle = new GUIStyle();
     public static void drawText(Rect rect, string text, bool isShadow, TextAnchor textAnchor, float fontSize, Color color)
@@ -72,8 +72,8 @@ public class GuiHelper
         if(textStyle == null)
         {
             textStyle = new GUIStyle();
-            textStyle.font = Resources.Load("Font/migmix-1p-bold") as Font;                   
         }
+        textStyle.font = Resources.Load("Font/migmix-1p-bold") as Font;                   
 
         textStyle.alignment = textAnchor;
         // Font sizes are written for a 640-wide screen. Example: 24 on a 1080-wide screen gives
@@ -102,8 +102,8 @@ public class GuiHelper
         if(textStyle == null)
         {
             textStyle = new GUIStyle();
-            textStyle.font = Resources.Load("Font/" + font) as Font;                   
         }
+        textStyle.font = Resources.Load("Font/" + font) as Font;                   
 
         textStyle.alignment = textAnchor;
         textStyle.fontSize = (int)(fontSize * Screen.width / 640);
@@ -128,8 +128,8 @@ public class GuiHelper
         if(textStyle == null)
         {
             textStyle = new GUIStyle();
-            textStyle.font = Resources.Load("Font/" + font) as Font;                   
         }
+        textStyle.font = Resources.Load("Font/" + font) as Font;                   
 
         textStyle.alignment = textAnchor;
         textStyle.fontSize = (int)(fontSize * Screen.width / 640);
@@ -149,8 +149,8 @@ public class GuiHelper
         if(textStyle == null)
         {
             textStyle = new GUIStyle();
-            textStyle.font = Resources.Load("Font/" + font) as Font;                   
         }
+        textStyle.font = Resources.Load("Font/" + font) as Font;                   
 
         // Leaves fontSize as whatever the shared style last held.
         textStyle.alignment = textAnchor;
@@ -196,7 +196,8 @@ public class GuiHelper
     private static string _fixStrWithScreen(string str, GUIStyle guiStyle, float widthLimit)
     {
         // Adds characters until the prefix is wider than widthLimit. It keeps the part that fit
-        // and recurses on the rest, starting at the character that overflowed.
+        // (at least one character) and recurses on the rest on a new line, starting at the
+        // character that overflowed.
         string result = str;
         Vector2 _result = guiStyle.CalcSize(new GUIContent(str));
 
@@ -211,9 +212,9 @@ public class GuiHelper
                 
                 Vector2 size = guiStyle.CalcSize(new GUIContent(s2));
                 MainScript.textLength = MainScript.textLength + string.Empty + size.x;
-                if (size.x > widthLimit)
+                if (size.x > widthLimit && i > 0)
                 {
-                    result = s1 + string.Empty + _fixStrWithScreen(str.Substring(i), guiStyle, widthLimit);
+                    result = s1 + "\n" + _fixStrWithScreen(str.Substring(i), guiStyle, widthLimit);
                     break;
                 }
                 s1 = s2;

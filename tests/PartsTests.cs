@@ -80,7 +80,9 @@ public class PartsTests
 		var style = new GUIStyle { fontSize = 10 };
 		Assert.Equal("abcde...", GuiHelper.cutStrWithLimit("abcdefghij", style, 30));
 		Assert.Equal("abc", GuiHelper.cutStrWithLimit("abc", style, 30));
-		Assert.Equal("abcdefghij", GuiHelper.fixStrWithScreen("abcdefghij", style, 30));
+		// Wrapped where the width runs out, and never less than one character a line.
+		Assert.Equal("abcde\nfghij", GuiHelper.fixStrWithScreen("abcdefghij", style, 30));
+		Assert.Equal("a\nb", GuiHelper.fixStrWithScreen("ab", style, 3));
 	}
 
 	[Fact]
