@@ -94,7 +94,7 @@ public class PopupGUINetwork : MonoBehaviour {
                                                   "onupdate", "OnUpdatePopup",
                                                   "easetype", iTween.EaseType.easeOutBack,
                                                   "onupdateparams", rectFrom));
-
+        this.callback = null;
         isShowNetworkErrorPopup = true;
     }
 }

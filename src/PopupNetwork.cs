@@ -92,6 +92,7 @@ public class PopupNetwork : SpritePopup
 	public void ShowPopup(string text)
 	{
 		textPopup.text = text;
+		this.callback = null;
 		popup.Show();	
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class TopSceneTests
@@ -89,9 +90,17 @@ public class TopSceneTests
 	public void NetworkPopupRetriesTheSyncAndShowsOnAFailedRegister()
 	{
 		// The server behind a loopback port that drops the first master check and every register.
-		int checks = 0;
-		string output = Play.RunDropping(t => t.Contains("Users/register") || t.Contains("checkMasterTablesModify") && checks++ == 0, Play.NewData(), null,
-			new[] { "wait 3", "screen", "tap PopupNetwork/buttonOK", "wait 5", "screen" }.Concat(Play.Registering(Play.Unique("net"), "abcd1234", "screen")).ToArray());
+		int checks = 0, called = 0;
+		// Then each popup shown with a callback and closed, and shown again without one and closed.
+		Action<string> step = l => {
+			PopupGUINetwork gui = GameObject.Find("Gui").GetComponent<PopupGUINetwork>();
+			if (l == "# with") { PopupNetwork.popup.ShowPopup(StatusCode.Failed, () => called++); gui.ShowPopupGUI(() => called++); }
+			else { PopupNetwork.popup.ShowPopup("plain"); gui.ShowPopupGUI(); }
+		};
+		string output = Play.RunDropping(t => t.Contains("Users/register") || t.Contains("checkMasterTablesModify") && checks++ == 0, Play.NewData(), step,
+			new[] { "wait 3", "screen", "tap PopupNetwork/buttonOK", "wait 5", "screen" }.Concat(Play.Registering(Play.Unique("net"), "abcd1234", "screen",
+			"add Gui PopupGUINetwork", "wait 0.1", "# with", "wait 1", "tap PopupNetwork/buttonOK", "click 0", "wait 1",
+			"# without", "wait 1", "tap PopupNetwork/buttonOK", "click 0", "wait 1")).ToArray());
 		string[] screens = Screens(output);
 		Assert.Contains("[popup] PopupNetwork open", screens[0]);
 		Assert.Contains("通信エラー", screens[0]);
@@ -101,5 +110,6 @@ public class TopSceneTests
 		Assert.Contains("[popup] PopupNetwork open", screens[2]);
 		Assert.Contains(Reg + "groupPWComplete", screens[2]);
 		Assert.DoesNotContain("buttonTapStart", screens[2]);
+		Assert.Equal(2, called);
 	}
 }
