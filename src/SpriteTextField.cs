@@ -97,13 +97,12 @@ public class SpriteTextField : SpriteButton {
 	}
 
 	private void InputText(object sender) {
-		// If the keyboard is already open, the previous field stops listening and this one takes
-		// over the same keyboard.
+		// If the keyboard is already open, the previous field stops listening; the keyboard opens
+		// again with this field's text and mode.
 		if (TouchScreenKeyboard.visible && textField != null) {
 			textField.KeyBoardEnable = false;
-		} else {
-			keyboard = TouchScreenKeyboard.Open (text, TouchScreenKeyboardType.Default, false, false, IsPasswordField);
 		}
+		keyboard = TouchScreenKeyboard.Open (text, TouchScreenKeyboardType.Default, false, false, IsPasswordField);
 		textField = this;
 		keyboardEnable = true;
 	}

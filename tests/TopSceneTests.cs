@@ -74,6 +74,8 @@ public class TopSceneTests
 			"tap " + Res + "groupError/buttonErrorOK",
 			"tap " + Res + "groupEnter/textUsername", "type " + name,
 			"tap " + Res + "groupEnter/textPassword", "type abcd1234",
+			// The name's keyboard still open when the password is tapped: the password keeps its own text.
+			"tap " + Res + "groupEnter/textUsername", "tap " + Res + "groupEnter/textPassword",
 			"tap " + Res + "groupEnter/buttonEnterOK", "tap " + Res + "groupConfirm/buttonConfirmOK", "wait 3", "screen",
 			"tap " + Res + "groupComplete/buttonCompleteOK", "screen")));
 		Assert.Contains("groupNameEnter/nameExisted", s[0]);
