@@ -29,6 +29,8 @@ public class LoadPageAnimationController : MonoBehaviour {
 	IEnumerator captureScreenShot (){
 		// Pixels can be read only after the frame has finished rendering.
 		yield return new WaitForEndOfFrame();
+		if(screenshot != null)
+			Destroy(screenshot);
 		screenshot = new Texture2D(Screen.width,Screen.height);
 		screenshot.ReadPixels(new Rect(0,0,Screen.width,Screen.height),0,0); 
 		screenshot.Apply();
@@ -38,6 +40,7 @@ public class LoadPageAnimationController : MonoBehaviour {
 	
 	IEnumerator changeCutOut () {
 		yield return new WaitForSeconds(1);
+		alphaCutOffValue = 0;
 		// Raises the cutoff by 0.03 per step, so the reveal takes about 34 steps and then hides
 		// the overlay.
 		while(true){

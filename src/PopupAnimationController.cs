@@ -88,7 +88,7 @@ public class PopupAnimationController : MonoBehaviour {
 		yield return new WaitForSeconds(0.4f);
 		foreach(Transform child in gameObject.transform)
 		{
-			child.gameObject.renderer.enabled = true;
+			child.gameObject.renderer.enabled = false;
 		}
 	}
 	

@@ -10,6 +10,7 @@ public class ShowVideoAniController : MonoBehaviour {
 	public TextMesh text2mesh;
 	public TextMesh text3mesh;
 	public GameObject background;
+	Vector3 backgroundScale;
 
 	// Use this for initialization
 	void Start ()
@@ -17,6 +18,7 @@ public class ShowVideoAniController : MonoBehaviour {
 		text1mesh.gameObject.SetActive(false);
 		text2mesh.gameObject.SetActive(false);
 		text3mesh.gameObject.SetActive(false);
+		backgroundScale = background.transform.localScale;
 		                            
 		updateAlpha(0f);
 	}
@@ -46,7 +48,8 @@ public class ShowVideoAniController : MonoBehaviour {
 		
 		background.SetActive(true);
 		// Background grows from zero height to its set scale over 0.3 s, matched by the wait after
-		// it.
+		// it; the scale is set back first, as the last run's close left it at zero height.
+		background.transform.localScale = backgroundScale;
 		iTween.ScaleFrom(background,iTween.Hash("y",0,"time",0.3f,"easeType",iTween.EaseType.linear));
 		
 		//全体が表示されたら

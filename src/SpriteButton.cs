@@ -67,7 +67,7 @@ public class SpriteButton : SpriteControl {
 				if (IsTouchOnButton (touch.position)&& !tapped) {
 					tapped = true;
 					if (effect == ButtonEffect.Zoom) {
-						ScaleTo (new Vector3(1.1f, 1.1f, 1.1f));
+						ScaleTo (new Vector3(scale, scale, scale));
 					}
 				}
 				break;
@@ -95,9 +95,9 @@ public class SpriteButton : SpriteControl {
 								onClick (this);
 							}
 						}
-						// Resets only on the fourth tap released on the button.
-						if(countClick==4)countClick=0;
 					}
+					// Resets on the fourth tap, released on the button or off it.
+					if(countClick==4)countClick=0;
 				}
 				break;
 			}

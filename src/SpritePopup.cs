@@ -105,7 +105,7 @@ public class SpritePopup : SpriteControl
 			
 			if(is_opening)
 			{
-				is_loading = false;
+				is_loading = true;
                 iTween.MoveTo(gameObject, iTween.Hash("position", fromWhere, "time", .5f, "easetype", closingEffect
 				        , "oncompletetarget", gameObject, "oncomplete", "OnCloseComplete"));
 			

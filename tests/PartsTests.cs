@@ -117,14 +117,35 @@ public class PartsTests
 	[Fact]
 	public void MovingPartsDoWhatTheirCodeSays()
 	{
-		string[] screens = Play.Run(Play.NewData(),
+		int[] clicks = new int[3];
+		bool shown = false;
+		float cutoff = 1, height = 0;
+		string[] screens = Play.Run(Play.NewData(), l => {
+			Transform load = At("Page/Load");
+			var button = At("Page/Btn").GetComponent<SpriteButton>();
+			var video = At("Page/Video").GetComponent<ShowVideoAniController>();
+			if (l == "# look") {
+				shown = load.renderer.enabled;
+				cutoff = (float)load.renderer.material.properties["_Cutoff"];
+				height = video.background.transform.localScale.y;
+				return;
+			}
+			button.onClick = s => clicks[0]++;
+			button.onClick2 = s => clicks[1]++;
+			button.onClick3 = s => clicks[2]++;
+			load.GetComponent<LoadPageAnimationController>().LoadPage(Vector2.zero);
+			video.AnimationNow("a", "b", "c", null);
+		},
 			"add Page LoadPageAnimationController+EnableCamera", "add Page/Spin Rotate", "add ToPoint #pos=0,4,0 Transform",
 			"add Page/Heart HeartMoving+CharacterController", "add Page/Try TryAnimation",
 			"add Page/Fx/YellowStar SpriteRenderer", "add Page/Fx IncreaseLoveAnimationController",
 			"add Page/Pop/a SpriteRenderer", "add Page/Pop PopupAnimationController",
 			"add Page/Mask SpriteRenderer+SetDepthMask queue=10", "add Page/Queue SpriteRenderer+SetRenderQueue",
 			"add Page/Top #pos=0,5,0 SpriteControl anchor=Top", "add Page/Scroll SpriteScrollView+AlbumScroll",
-			"tap Page/Try", "wait 1", "screen", "wait 3.5", "scene 5-SeriaCodeScene", "screen").Split("== screen");
+			"tap Page/Try", "wait 1", "screen", "wait 3.5", "scene 5-SeriaCodeScene", "screen",
+			"add Page/Btn #pos=0,0,-9 SpriteButton", "add Page/Video ShowVideoAniController",
+			"add Page/Load LoadPageAnimationController+SpriteRenderer", "wait 0.1", "# start",
+			"tap Page/Btn", "tap Page/Btn", "tap Page/Btn", "drag 320 568 300 0", "tap Page/Btn", "wait 3", "# again", "wait 1.2", "# look").Split("== screen");
 		Assert.Contains("Page/camera\n", screens[1]);
 		Assert.Contains("Page/Fx/YellowStar\n", screens[1]);
 		Assert.Contains("\nheart(Clone)\n", screens[1]);
@@ -143,5 +164,10 @@ public class PartsTests
 		Assert.Equal(5.681f, Camera.main.orthographicSize, 3);
 		Assert.Equal(5.009f, At("Page/Top").position.y, 3);
 		Assert.Equal(5f, Easing.Linear(0, 10, 2, 4));
+		// A fourth press released off the button still starts the count again; a second page load and a second
+		// video animation play as the first did.
+		Assert.Equal(new[] { 2, 1, 1 }, clicks);
+		Assert.True(shown && cutoff < 0.5f);
+		Assert.Equal(1f, height);
 	}
 }
