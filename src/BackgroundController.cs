@@ -14,11 +14,13 @@ public class BackgroundController : MonoBehaviour {
         }
         else {
             Destroy(this.gameObject);
+            return;
         }
 
         audio.loop = true;
         if (clip != null) {
-            audio.PlayOneShot(clip);
+            audio.clip = clip;
+            audio.Play();
         }
 	}
 
@@ -27,7 +29,8 @@ public class BackgroundController : MonoBehaviour {
             if (obj != null) {
                 audio.Stop();
                 clip = obj;
-                audio.PlayOneShot(clip);
+                audio.clip = clip;
+                audio.Play();
             }
         }));
     }

@@ -135,8 +135,10 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 		object ratio = Server("SELECT ratio_serif_quizz FROM mt_settings");
 		Server("UPDATE mt_settings SET ratio_serif_quizz=0; UPDATE tr_user_stories SET love_ratio=24.5 WHERE story_id='ST01' AND user_id=(SELECT user_id FROM tr_users WHERE login_id=$1)", user.Name);
 		string[] s;
+		bool playing = false;
 		try {
-			s = Main("click 0", "tap MainScript/viewMain/talk/button_Talk", "wait 8", "screen");
+			s = Main(l => playing = BackgroundController.shared.audio.isPlaying && BackgroundController.shared.audio.loop,
+				"click 0", "tap MainScript/viewMain/talk/button_Talk", "wait 8", "screen", "# music");
 		} finally {
 			Server("UPDATE mt_settings SET ratio_serif_quizz=$1", ratio);
 		}
@@ -148,5 +150,7 @@ public class MainSceneMoreTests : IClassFixture<MainSceneMoreTests.User>
 		Assert.Contains("sound: BGMManager/SEAnimationDrama \"SEAnimationDrama\"", s[0]);
 		string music = Path.GetFileNameWithoutExtension((string)Server("SELECT sound_link FROM mt_story_volums WHERE story_id='ST01' AND ratio=25"));
 		Assert.Equal("sound: BackgroundController \"" + music + "\"", Regex.Match(s[0], "sound: BackgroundController .*").Value);
+		// The music plays on the source, looping, not as a one-shot.
+		Assert.True(playing);
 	}
 }
