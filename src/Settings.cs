@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class Settings
 {
-	private const string ServerTMW = "http://storage.example/test/app/";
-    private const string Staging = "http://203.0.113.10/";
-    private const string Real = "http://203.0.113.20/app/";	
+	private const string ServerTMW = "https://storage.example/test/app/";
+    private const string Staging = "https://203.0.113.10/";
+    private const string Real = "https://203.0.113.20/app/";	
 	
     /// <summary>
     /// The API and video URLs are built from URL once, when the class is initialized, so changing
