@@ -31,7 +31,7 @@ public class FileDownloader
     public string updateMethod;
     public string completeMethod;
 
-    Thread[] threads = new Thread[NUMBER_THREADS];
+    IEnumerator[] threads = new IEnumerator[NUMBER_THREADS];
     int count_finish_thread = 0;
     string path;
     CompleteDownload oncomplete;
@@ -82,7 +82,7 @@ public class FileDownloader
             // on Unity's main thread and only interleave at their yields.
             for (int index = 0; index < NUMBER_THREADS; index++)
             {
-                behaviourDownload.StartCoroutine(DownloadThread());
+                behaviourDownload.StartCoroutine(threads[index] = DownloadThread());
             }
         }
         else
@@ -113,7 +113,7 @@ public class FileDownloader
         {
             if (threads[index] != null)
             {
-                threads[index].Abort();
+                behaviourDownload.StopCoroutine(threads[index]);
             }
         }
     }   
@@ -153,7 +153,7 @@ public class FileDownloader
     {
         if (behaviourDownload != null)
         {
-            behaviourDownload.StartCoroutine(ResumeDownloadThread());
+            behaviourDownload.StartCoroutine(threads[0] = ResumeDownloadThread());
         } 
     }
 

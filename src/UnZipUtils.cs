@@ -29,6 +29,7 @@ internal class UnZipUtils
 	private float timeOut;
 
 	private bool running = true;
+	private IEnumerator download;
 
 	public UnZipUtils(MonoBehaviour behaviour)
 	{
@@ -78,7 +79,7 @@ internal class UnZipUtils
 						// both coroutines again.
 						queue_url.Enqueue (currentEntry);
 
-						behaviour.StopCoroutine ("IEStartDownloadAndUnzip");
+						behaviour.StopCoroutine (download);
 
 						//释放www
 						www.Dispose ();
@@ -87,6 +88,8 @@ internal class UnZipUtils
 
 						//停止刷新量的线程
 						running = false;
+						ResumeDownload ();
+						yield break;
 					}
 				} else {
 					percentage = per_int_value;
@@ -103,7 +106,7 @@ internal class UnZipUtils
 
 		behaviour.StartCoroutine (IEUpdateProgress());
 
-		behaviour.StartCoroutine (IEStartDownloadAndUnzip());
+		behaviour.StartCoroutine (download = IEStartDownloadAndUnzip());
 	}
 
 	private IEnumerator IEStartDownloadAndUnzip() {
@@ -123,6 +126,10 @@ internal class UnZipUtils
 					done = 1;
 				}
 			}
+			if (done == 1) {
+				index++;
+				continue;
+			}
 
 				string url = currentEntry.url;
 				www = new WWW (url);
@@ -134,7 +141,15 @@ internal class UnZipUtils
 					//下载完成
 					if (string.IsNullOrEmpty (www.error)) {
 						Debug.Log ("2. Unzipping:" + url);
-						UnZipFile.UnZip (new MemoryStream (www.bytes), save_location);
+						try {
+							UnZipFile.UnZip (new MemoryStream (www.bytes), save_location);
+						} catch (Exception) {
+							// A corrupt archive stays in the queue and ends the loop, which reports it as failed.
+							queue_url.Enqueue (currentEntry);
+							www.Dispose ();
+							www = null;
+							break;
+						}
 						Debug.Log ("3. Done:" + url);
 
 						// The entry's JSON is stored under its file name only after the unzip

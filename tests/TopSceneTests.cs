@@ -1,6 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
 using Xunit;
 
 public class TopSceneTests
@@ -20,6 +27,62 @@ public class TopSceneTests
 		Assert.Equal(12L, Play.Local(data, "SELECT count(*) FROM mt_story_volums", "master.sqlite"));
 		Assert.True(File.Exists(Path.Combine(data, "images/story/st03_vl04.png")));
 		Assert.NotEmpty(Directory.GetFiles(Path.Combine(data, "voice"), "*.wav", SearchOption.AllDirectories));
+	}
+
+	[Fact]
+	public void DownloadsStopWhenToldAndZipsGoOnAfterAStallSkipWhatIsUpToDateAndReportACorruptOne()
+	{
+		string data = Play.NewData();
+		Engine.Reset(data);
+		MonoBehaviour top = new GameObject("Top").AddComponent<MonoBehaviour>();
+		var files = new ListFileDownload();
+		files.Add(new DownloadItem { link = Play.Url + "resource/uploads/img/s.png" });
+		var downloader = new FileDownloader(data, files, null);
+		downloader.StartDownload(top);
+		downloader.StopDownload();
+		// A zip server: the first request stalls, the next gets the zip, the last bytes that are no zip.
+		var zip = new MemoryStream();
+		using (var z = new ZipArchive(zip, ZipArchiveMode.Create, true)) z.CreateEntry("z/a.txt");
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		var held = new List<TcpClient>();
+		new Thread(() => {
+			try {
+				foreach (byte[] r in new[] { null, zip.ToArray(), new byte[] { 1, 2, 3 } }) {
+					TcpClient c = l.AcceptTcpClient();
+					held.Add(c);
+					if (r == null) continue;
+					c.GetStream().Read(new byte[8192]);
+					c.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + r.Length + "\r\nConnection: close\r\n\r\n").Concat(r).ToArray());
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		Type unzip = typeof(TopScript).Assembly.GetType("UnZipUtils"), entry = unzip.Assembly.GetType("ZipDownloadEntry");
+		var got = new List<float>();
+		Action<string> start = time => {
+			var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(entry));
+			list.Add(Activator.CreateInstance(entry, "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/m.zip", time));
+			unzip.GetMethod("StartDownloadAndUnzip").Invoke(Activator.CreateInstance(unzip, new object[] { top }), new object[] { list, data + "/", (Action<float>)(p => got.Add(p)), (Action)(() => got.Add(-1)) });
+		};
+		Engine.FixedDelta = 5;
+		try {
+			// The stall is cut off after 15 minutes without progress.
+			start("2015-03-01 10:00:00");
+			for (int i = 0; i < 1000 && !got.Contains(-1); i++) { Engine.Frame(); Thread.Sleep(10); }
+			Assert.Equal(new float[] { 1, -1 }, got.Skip(got.Count - 2));
+			Assert.True(File.Exists(Path.Combine(data, "z", "a.txt")));
+			got.Clear();
+			start("2015-03-01 10:00:00");
+			Assert.Equal(new float[] { 1, -1 }, got);
+			got.Clear();
+			start("2015-03-02 10:00:00");
+			for (int i = 0; i < 300 && !got.Contains(-1); i++) { Engine.Frame(); Thread.Sleep(10); }
+			Assert.Equal(new float[] { 0, -1 }, got.Skip(got.Count - 2));
+		} finally {
+			Engine.FixedDelta = 0;
+			l.Stop();
+		}
+		Assert.False(File.Exists(Path.Combine(data, "img", "s.png")));
 	}
 
 	[Fact]

@@ -24,7 +24,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = this };
+			var c = new Coroutine { owner = this, root = routine };
 			c.stack.Push(routine);
 			Engine.coroutines.Add(c);
 			Engine.Step(c);
@@ -47,6 +47,13 @@ namespace UnityEngine
 				if (c.owner == this && c.name == methodName) c.done = true;
 		}
 
+		// Stops the coroutine started from that enumerator.
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine c in Engine.coroutines)
+				if (c.owner == this && c.root == routine) c.done = true;
+		}
+
 		public void Invoke(string methodName, float time)
 		{
 			Engine.invokes.Add(new Engine.Pending { owner = this, name = methodName, time = Time.time + time, frame = Engine.frame });
@@ -60,6 +67,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal string name;
+		internal IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal float until;
