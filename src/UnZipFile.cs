@@ -25,6 +25,7 @@ internal class UnZipFile
 	private float timeOut;
 
 	private bool running = true;
+	private IEnumerator download;
 
 	public UnZipFile(MonoBehaviour behaviour)
 	{
@@ -68,7 +69,7 @@ internal class UnZipFile
 					if (time > TimeOutForDownloading) {
 						queue_url.Enqueue (www.url);
 
-						behaviour.StopCoroutine ("IEStartDownloadAndUnzip");
+						behaviour.StopCoroutine (download);
 
 						//释放www
 						www.Dispose ();
@@ -76,6 +77,8 @@ internal class UnZipFile
 
 						//停止刷新量的线程
 						running = false;
+						ResumeDownload ();
+						yield break;
 					}
 				} else {
 					percentage = per_int_value;
@@ -92,7 +95,7 @@ internal class UnZipFile
 
 		behaviour.StartCoroutine (IEUpdateProgress());
 
-		behaviour.StartCoroutine (IEStartDownloadAndUnzip());
+		behaviour.StartCoroutine (download = IEStartDownloadAndUnzip());
 	}
 
 	private IEnumerator IEStartDownloadAndUnzip() {
@@ -104,6 +107,10 @@ internal class UnZipFile
 			string url = queue_url.Dequeue ();
 
 			int done = PlayerPrefs.GetInt (url);
+			if (done == 1) {
+				index++;
+				continue;
+			}
 
 			www = new WWW (url);
 			timeOut = Time.time;
@@ -114,7 +121,15 @@ internal class UnZipFile
 				//下载完成
 				if (string.IsNullOrEmpty (www.error)) {
 					Debug.Log ("2. Unzipping:" + url);
-					UnZip (new MemoryStream (www.bytes), save_location);
+					try {
+						UnZip (new MemoryStream (www.bytes), save_location);
+					} catch (Exception) {
+						// A corrupt archive goes back in the queue, as a failed download does.
+						queue_url.Enqueue (url);
+						www.Dispose ();
+						www = null;
+						continue;
+					}
 					Debug.Log ("3. Done:" + url);
 					// Set only after the unzip returns, so an unzip that throws leaves the URL
 					// unmarked.
