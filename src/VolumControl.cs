@@ -63,11 +63,11 @@ public class VolumControl   {
             volumnID=volumnID+1;
 
             TR_USERS user = TopDataController.getUser();
-            // The new row's id is the latest row's id plus one. story_id has its quotes doubled
+            // The new row's id is the table's highest id plus one. story_id has its quotes doubled
             // because it is put into the SQL text.
             string query = string.Format("REPLACE INTO {0} VALUES ({1},{2},{3},{4},{5},{6},{7})"
                                 , "tr_user_volums"
-                                , user_volume_id+1
+                                , "(SELECT IFNULL(MAX(id), 0) + 1 FROM tr_user_volums)"
                                 , user.user_id
                                 , "'" + "VL0" + volumnID + "'"
                                 , "'" + (user.story_id ?? string.Empty).Replace("'", "''") + "'"

@@ -153,11 +153,13 @@ public class MainSceneTests : IClassFixture<MainSceneTests.User>
 	public void VolumesUnlockOneLevelPerCallAndTheLoveDoubleCountsDownFromTheHeart()
 	{
 		Offline();
-		ILocalData.UserDBQuery().excuteNonQuery("DELETE FROM tr_user_volums");
+		// Another story's volume holds the first id.
+		ILocalData.UserDBQuery().excuteNonQuery("DELETE FROM tr_user_volums; INSERT INTO tr_user_volums VALUES (1, 0, 'VL01', 'ST99', 1, '', '')");
 		// Each call unlocks at most the next volume, 25 love further on.
 		Assert.Equal(0, VolumControl.getVolumByCurrentLove(24));
 		Assert.Equal(new[] { 25, 50, 75, 0 }, Enumerable.Range(0, 4).Select(i => VolumControl.getVolumByCurrentLove(80)));
 		Assert.Equal("VL03", VolumControl.getCurrentMaxVolumn());
+		Assert.Single(ILocalData.UserDBQuery().excuteQuery("SELECT * FROM tr_user_volums WHERE story_id='ST99'").Rows);
 		// The heart doubles love for 600 s from its use; no use, or an expired one, counts nothing.
 		TR_USERS u = TopDataController.getUser();
 		DateTime used = new DateTime(2024, 1, 1, 10, 0, 0);
