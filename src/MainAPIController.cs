@@ -145,6 +145,8 @@ public class MainAPIController {
 			float point = 0.0f;
 
             MainScript.addString(string.Format("[MainAPIController] -UpdateLovePoint /status_code : " + status_code));
+			if(status_code == StatusCode.Success)
+				status_code = (StatusCode) int.Parse(Utilities.GetNode(node_data, "status_code").InnerText);
 			if(status_code == StatusCode.Success){
                 MainScript.addString(string.Format("[MainAPIController] -UpdateLovePoint /node_data : " + node_data.InnerText));
 				XmlNode nodeLoveRatio = node_data.SelectSingleNode("descendant::love_ratio");
