@@ -172,6 +172,7 @@ public class ServiceAPI : SingletonBehaviour<ServiceAPI> {
 	{
 		MainScript.addString( string.Format( "[ServiceAPI] -api_request" ) );
 		NetworkObject net_obj = new NetworkObject();
+		net_obj.oncomplete = oncomplete;
 		StartCoroutine( _api_request( net_obj, api_url, parameters, method, oncomplete ) );
 	}
 
@@ -190,6 +191,7 @@ public class ServiceAPI : SingletonBehaviour<ServiceAPI> {
 			{
 				oncomplete( null, StatusCode.NoInternetConnection );
 			}
+			yield break;
 		}
 		WWW www;
 		if( method == RequestMethod.GET )
@@ -260,6 +262,7 @@ public class ServiceAPI : SingletonBehaviour<ServiceAPI> {
 			{
 				oncomplete( null, StatusCode.NoInternetConnection );
 			}
+			yield break;
 		}
 		WWW www;
 		if( method == RequestMethod.GET )

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Net.Http;
 using System.Threading;
 using System.Xml;
@@ -74,5 +76,17 @@ public class RulesTests
 		Until(() => ok != null);
 		Assert.Equal(StatusCode.Success, ok);
 		Assert.Equal(name, TopDataController.getUser().login_id);
+		// The server's refusal of a love update reaches the caller.
+		StatusCode? refused = null, late = null;
+		MainAPIController.UpdatePointByNormalSerif(user, token, "none", false, (p, s) => refused = s);
+		Until(() => refused != null);
+		Assert.Equal(StatusCode.DatabaseWasProblem, refused);
+		// A request the server never answers times out (after 10 minutes of game time).
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		SingletonBehaviour<ServiceAPI>.shared.api_request("http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/", null, RequestMethod.GET, (n, s) => late = s);
+		Engine.FixedDelta = 100;
+		try { Until(() => late != null); } finally { Engine.FixedDelta = 0; l.Stop(); }
+		Assert.Equal(StatusCode.RequestTimeOut, late);
 	}
 }
