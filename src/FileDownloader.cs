@@ -196,7 +196,7 @@ public class FileDownloader
                         int i = downloadItem.Url.IndexOf("uploads/");
                         string[] sub_dirs = downloadItem.Url.Substring(i + "uploads/".Length, downloadItem.Url.Length - i - "uploads/".Length).Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
 
-                        string full_path = sub_dirs[0];
+                        string full_path = sub_dirs.Length > 1 ? sub_dirs[0] : string.Empty;
 
                         for (int index = 1; index < (sub_dirs.Length - 1); index++)
                         {
@@ -312,7 +312,7 @@ public class FileDownloader
                         int i = downloadItem.Url.IndexOf(key);
                         string[] sub_dirs = downloadItem.Url.Substring(i + key.Length, downloadItem.Url.Length - i - key.Length).Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
 
-                        string full_path = sub_dirs[0];
+                        string full_path = sub_dirs.Length > 1 ? sub_dirs[0] : string.Empty;
                         
                         for (int index = 1; index < (sub_dirs.Length - 1); index++)
                         {

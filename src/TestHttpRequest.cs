@@ -65,7 +65,7 @@ public class TestHttpRequest : MonoBehaviour {
         int i = url.IndexOf(split);
         string[] sub_dirs = url.Substring(i + split.Length, url.Length - i - split.Length).Split(new string[] { "/" }, System.StringSplitOptions.RemoveEmptyEntries);
 
-        string full_path = sub_dirs[0];
+        string full_path = sub_dirs.Length > 1 ? sub_dirs[0] : string.Empty;
 
         for (int index = 1; index < (sub_dirs.Length - 1); index++)
         {

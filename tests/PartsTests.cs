@@ -87,9 +87,10 @@ public class PartsTests
 	public void TestHttpRequestSavesTheReplyUnderTheDownloadPath()
 	{
 		string data = Play.NewData();
-		Play.Run(data, "add Http TestHttpRequest url=" + Play.Url + "resource/download/img/a.png", "wait 1.5");
+		Play.Run(data, "add Http TestHttpRequest url=" + Play.Url + "resource/download/img/a.png", "add Top TestHttpRequest url=" + Play.Url + "resource/download/b.png", "wait 1.5");
 		byte[] saved = File.ReadAllBytes(Path.Combine(data, "img", "a.png"));
 		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, saved.Take(4));
+		Assert.True(File.Exists(Path.Combine(data, "b.png")));
 	}
 
 	[Fact]
