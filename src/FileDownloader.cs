@@ -251,6 +251,7 @@ public class FileDownloader
                 else
                 {
                     Debug.LogError("Error dowload Resume " + num_Error + ">>" + www.error);
+                    www.Dispose();
                     ++num_Error;
                     if (num_Error >= 3)
                     {
@@ -349,6 +350,7 @@ public class FileDownloader
                 else
                 {
                     Debug.LogError("Error dowload " + www.error);
+                    www.Dispose();
                     list.AddTemp(downloadItem);
                     errorFile++;
                 }

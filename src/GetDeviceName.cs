@@ -16,6 +16,9 @@ public class GetDeviceName : MonoBehaviour {
         AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaClass pluginClass = new AndroidJavaClass("jp.co.zaltavia.LoveDeath.BridgeUnity");
         device_name = pluginClass.CallStatic<string>("GetDeviceName");
+        player.Dispose();
+        activity.Dispose();
+        pluginClass.Dispose();
         return device_name;
     }
 }

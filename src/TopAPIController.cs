@@ -262,9 +262,9 @@ public class TopAPIController
             if (isDLFile)
             {
                 List<DownloadItem> list = new List<DownloadItem>();
+                int i = 0;
                 foreach (var node in dlFileNodeList)
                 {
-                    int i = 0;
                     if (node != null && !string.IsNullOrEmpty(((XmlNode)node).InnerText))
                     {
                         DownloadItem item = new DownloadItem();

@@ -18,6 +18,7 @@ public class TopDataController
         user = null;
         user_token = null;
         user_item = null;
+        user_story = null;
     }
 
     public static TR_USERS getUser()
