@@ -31,7 +31,7 @@ public class FileDownloader
     public string updateMethod;
     public string completeMethod;
 
-    Thread[] threads = new Thread[NUMBER_THREADS];
+    IEnumerator[] threads = new IEnumerator[NUMBER_THREADS];
     int count_finish_thread = 0;
     string path;
     CompleteDownload oncomplete;
@@ -82,7 +82,7 @@ public class FileDownloader
             // on Unity's main thread and only interleave at their yields.
             for (int index = 0; index < NUMBER_THREADS; index++)
             {
-                behaviourDownload.StartCoroutine(DownloadThread());
+                behaviourDownload.StartCoroutine(threads[index] = DownloadThread());
             }
         }
         else
@@ -113,7 +113,7 @@ public class FileDownloader
         {
             if (threads[index] != null)
             {
-                threads[index].Abort();
+                behaviourDownload.StopCoroutine(threads[index]);
             }
         }
     }   
@@ -153,7 +153,7 @@ public class FileDownloader
     {
         if (behaviourDownload != null)
         {
-            behaviourDownload.StartCoroutine(ResumeDownloadThread());
+            behaviourDownload.StartCoroutine(threads[0] = ResumeDownloadThread());
         } 
     }
 
@@ -196,7 +196,7 @@ public class FileDownloader
                         int i = downloadItem.Url.IndexOf("uploads/");
                         string[] sub_dirs = downloadItem.Url.Substring(i + "uploads/".Length, downloadItem.Url.Length - i - "uploads/".Length).Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
 
-                        string full_path = sub_dirs[0];
+                        string full_path = sub_dirs.Length > 1 ? sub_dirs[0] : string.Empty;
 
                         for (int index = 1; index < (sub_dirs.Length - 1); index++)
                         {
@@ -251,6 +251,7 @@ public class FileDownloader
                 else
                 {
                     Debug.LogError("Error dowload Resume " + num_Error + ">>" + www.error);
+                    www.Dispose();
                     ++num_Error;
                     if (num_Error >= 3)
                     {
@@ -312,7 +313,7 @@ public class FileDownloader
                         int i = downloadItem.Url.IndexOf(key);
                         string[] sub_dirs = downloadItem.Url.Substring(i + key.Length, downloadItem.Url.Length - i - key.Length).Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
 
-                        string full_path = sub_dirs[0];
+                        string full_path = sub_dirs.Length > 1 ? sub_dirs[0] : string.Empty;
                         
                         for (int index = 1; index < (sub_dirs.Length - 1); index++)
                         {
@@ -349,6 +350,7 @@ public class FileDownloader
                 else
                 {
                     Debug.LogError("Error dowload " + www.error);
+                    www.Dispose();
                     list.AddTemp(downloadItem);
                     errorFile++;
                 }
