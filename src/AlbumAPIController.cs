@@ -33,7 +33,7 @@ public class AlbumAPIController
 			// Both values stay empty unless both status checks succeed, so callers must check the
 			// status before using them.
 			string new_story_id			= string.Empty;
-			string age_rate 			= string.Empty;
+			string love_ratio 			= string.Empty;
 			if (status_code == StatusCode.Success) {
 				XmlNode node_status 	= node_data.GetNode("status_code");
 				status_code				= (StatusCode)(int.Parse(node_status.InnerText));
@@ -42,13 +42,13 @@ public class AlbumAPIController
 					XmlNode node_result 	= node_data.GetNode("results");
 					
 					new_story_id			= node_result.GetNodeText("story_id");
-					age_rate				= node_result.GetNodeText("love_ratio");
+					love_ratio				= node_result.GetNodeText("love_ratio");
 
 				}
 			}
 			
 			if (oncomplete != null) {
-				oncomplete.Invoke (new_story_id, age_rate, status_code);
+				oncomplete.Invoke (new_story_id, love_ratio, status_code);
 			}
 		});
 	}

@@ -144,16 +144,16 @@ public class ListFileDownload
 			list_files_temp.Add (list_files [index-1]);
 		}
 	}
-	public void AddTemp(DownloadItem file_url)
+	public void AddTemp(DownloadItem item)
 	{
-		if (list_files_temp != null && file_url != null) {
-			list_files_temp.Add (file_url);
+		if (list_files_temp != null && item != null) {
+			list_files_temp.Add (item);
 		}
 	}
 	
-	public void Add(DownloadItem file_url)
+	public void Add(DownloadItem item)
 	{
-		list_files.Add(file_url);
+		list_files.Add(item);
 	}
 	public void AddRange(IEnumerable<DownloadItem> list)
 	{
@@ -162,12 +162,12 @@ public class ListFileDownload
 	public static List<DownloadItem> GetListItem()
 	{
 		List<DownloadItem> temp = null;
-		string temp1 = PlayerPrefs.GetString("FileNOtDownload");
-		if (temp1 != string.Empty) {
+		string saved_records = PlayerPrefs.GetString("FileNOtDownload");
+		if (saved_records != string.Empty) {
 			// One JSON record per line, matching the format SaveListURLNotDownload writes. The
 			// trailing newline leaves an empty last entry, which Inst turns into null and which is
 			// skipped.
-			string[] items = temp1.Split('\n');
+			string[] items = saved_records.Split('\n');
 			if (items.Length > 0) {
 				temp = new List<DownloadItem>();
 				for (int i = 0; i< items.Length; i++)

@@ -109,10 +109,10 @@ public class MainDataController {
 		
 		int idx = 0;
 		if (table != null && table.Rows.Count > 0) {
-			foreach(DataRow rows in table.Rows){
+			foreach(DataRow row in table.Rows){
 				
 				MT_SERIF_NORMAL serif = new MT_SERIF_NORMAL();
-				serif.Initialize(rows);
+				serif.Initialize(row);
 				list_serifs.Add(serif);
 				idx ++;
 			}
@@ -147,9 +147,7 @@ public class MainDataController {
 	
 	public bool exitInRange(float values, float from, float to)
 	{
-		bool exit = false;
-		
-		return exit;
+		return false;
 	}
 	
 	// Lay Serif Quizz
@@ -241,16 +239,16 @@ public class MainDataController {
 			DataTable table = ILocalData.MasterDBQuery().excuteQuery (query);
 			List<MT_STORY_VOLUMS> listMTStoryVolumn = new List<MT_STORY_VOLUMS>();
 			if (table != null && table.Rows.Count > 0) {
-				foreach(DataRow tmp in table.Rows)
+				foreach(DataRow row in table.Rows)
 				{
 					mt_story_volum = new MT_STORY_VOLUMS ();
-					mt_story_volum.Initialize (tmp);
+					mt_story_volum.Initialize (row);
 					listMTStoryVolumn.Add(mt_story_volum);
 				}
 				
-				IEnumerable<MT_STORY_VOLUMS> tmp1 = listMTStoryVolumn;
-				tmp1 = tmp1.OrderBy(_tmp => _tmp.volum_id);
-				title = tmp1.First().title;
+				IEnumerable<MT_STORY_VOLUMS> orderedVolums = listMTStoryVolumn;
+				orderedVolums = orderedVolums.OrderBy(_tmp => _tmp.volum_id);
+				title = orderedVolums.First().title;
 			}	
 		}catch(Exception)
 		{
@@ -267,35 +265,29 @@ public class MainDataController {
 	/// <returns>The MT banner.</returns>
 	public static List<MT_BANNER> getListMTBanner()
 	{
-		List<MT_BANNER> banners = ILocalData.MasterDBQuery().GetTable<MT_BANNER>("mt_banner", ILocalData.MasterDBQuery().NameDB);
-		return banners;
+		return ILocalData.MasterDBQuery().GetTable<MT_BANNER>("mt_banner", ILocalData.MasterDBQuery().NameDB);
 	}
 
 	public static List<TR_USER_VOLUMS> getListTRUserVolums()
 	{
-		List<TR_USER_VOLUMS> banners = ILocalData.UserDBQuery().GetTable<TR_USER_VOLUMS>("tr_user_volums", ILocalData.UserDBQuery().NameDB);
-		return banners;
+		return ILocalData.UserDBQuery().GetTable<TR_USER_VOLUMS>("tr_user_volums", ILocalData.UserDBQuery().NameDB);
 	}
 	
 	public static List<MT_STORY_VOLUMS> getListMTUserVolums()
 	{
-		List<MT_STORY_VOLUMS> banners = ILocalData.MasterDBQuery().GetTable<MT_STORY_VOLUMS>("mt_story_volums", ILocalData.MasterDBQuery().NameDB);
-		return banners;
+		return ILocalData.MasterDBQuery().GetTable<MT_STORY_VOLUMS>("mt_story_volums", ILocalData.MasterDBQuery().NameDB);
 	}
 
     public static List<MT_SERIF_QUIZZ> getListMTSerifQuizz() {
-        List<MT_SERIF_QUIZZ> banners = ILocalData.MasterDBQuery().GetTable<MT_SERIF_QUIZZ>("mt_serif_quizz", ILocalData.MasterDBQuery().NameDB);
-        return banners;
+        return ILocalData.MasterDBQuery().GetTable<MT_SERIF_QUIZZ>("mt_serif_quizz", ILocalData.MasterDBQuery().NameDB);
     }
 
     public static List<MT_STORIES> getListMT_STORIES() {
-        List<MT_STORIES> banners = ILocalData.MasterDBQuery().GetTable<MT_STORIES>("mt_stories", ILocalData.MasterDBQuery().NameDB);
-        return banners;
+        return ILocalData.MasterDBQuery().GetTable<MT_STORIES>("mt_stories", ILocalData.MasterDBQuery().NameDB);
     }
 
     public static List<TR_USER_STORIES> getListTR_USER_STORIES() {
-        List<TR_USER_STORIES> banners = ILocalData.UserDBQuery().GetTable<TR_USER_STORIES>("tr_user_stories", ILocalData.UserDBQuery().NameDB);
-        return banners;
+        return ILocalData.UserDBQuery().GetTable<TR_USER_STORIES>("tr_user_stories", ILocalData.UserDBQuery().NameDB);
     }
 
 	// Doubles single quotes so a value can sit inside a quoted SQL literal

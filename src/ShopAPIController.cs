@@ -152,20 +152,20 @@ public class ShopAPIController {
 					// Only IT01 and IT02 are recognised and other item codes are skipped. If a
 					// code repeats, the last node wins. Example: item IT01, quantity 3, id 7 gives
 					// idAP 7, quantityAp 3.
-					XmlNodeList itemNode	= node_data.SelectNodes("descendant::items");
-					if(itemNode != null) {
-						foreach(XmlNode items in itemNode) {
+					XmlNodeList itemNodes	= node_data.SelectNodes("descendant::items");
+					if(itemNodes != null) {
+						foreach(XmlNode item in itemNodes) {
 
-							string tmp = Utilities.GetNodeText(items, "item");
+							string tmp = Utilities.GetNodeText(item, "item");
 
 							if( tmp == ShopAPIController.ItemHealAP) {
-								itemTypeAP		= Utilities.GetNodeText (items, "item");
-								quantityAp		= int.Parse(Utilities.GetNodeText (items, "quantity"));
-								idAP			= int.Parse(Utilities.GetNodeText (items, "id"));
+								itemTypeAP		= Utilities.GetNodeText (item, "item");
+								quantityAp		= int.Parse(Utilities.GetNodeText (item, "quantity"));
+								idAP			= int.Parse(Utilities.GetNodeText (item, "id"));
 							} else if (tmp == ShopAPIController.ITemHeartLove) {
-								itemTypeLove	= Utilities.GetNodeText (items, "item");
-								quantityLove	= int.Parse(Utilities.GetNodeText (items, "quantity"));
-								idLove			= int.Parse(Utilities.GetNodeText (items, "id"));
+								itemTypeLove	= Utilities.GetNodeText (item, "item");
+								quantityLove	= int.Parse(Utilities.GetNodeText (item, "quantity"));
+								idLove			= int.Parse(Utilities.GetNodeText (item, "id"));
 							}
 						}
 					}

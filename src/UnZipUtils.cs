@@ -46,9 +46,9 @@ internal class UnZipUtils
 		count = url_files.Count;
 		percentage = 0;
 
-		foreach (ZipDownloadEntry url in url_files) {
-			Debug.Log ("Add to queue: " + url.file_name);
-			queue_url.Enqueue (url);
+		foreach (ZipDownloadEntry entry in url_files) {
+			Debug.Log ("Add to queue: " + entry.file_name);
+			queue_url.Enqueue (entry);
 		}
 
 		this.save_location = save_location;
