@@ -15,7 +15,7 @@ public abstract class SerializableObject<T> where T :SerializableObject<T>, new(
     /// </summary>
     public static T Deserialize (string file_name, Type[] extraTypes)
     {
-        TextAsset text_asset = Res.Load<TextAsset> (file_name) as TextAsset;
+        TextAsset text_asset = Res.Load<TextAsset> (file_name);
         return SerializableObject<T>.Deserialize (text_asset.bytes, extraTypes);
     }
 

@@ -121,8 +121,7 @@ public class ServiceAPI : SingletonBehaviour<ServiceAPI> {
 		}
 		// A non-null body makes WWW send a POST, so this request goes out as POST with the
 		// parameters in the URL.
-		WWW www = new WWW( url_build, new System.Byte[ 1 ], GetHeader() );
-		return www;
+		return new WWW( url_build, new System.Byte[ 1 ], GetHeader() );
 	}
 
 	protected WWW postWWW( string url, Dictionary<string, string> dic )

@@ -8,20 +8,14 @@ public class ShopDataController
 {
 	public static List<MT_EXCHANGE_COIN_ITEM> getListMTExchangeCoinItem ()
 	{
-		List<MT_EXCHANGE_COIN_ITEM> items = ILocalData.MasterDBQuery ().GetTable<MT_EXCHANGE_COIN_ITEM> ("mt_exchange_coin_item", ILocalData.MasterDBQuery ().NameDB);
-		
-		return items;
+		return ILocalData.MasterDBQuery ().GetTable<MT_EXCHANGE_COIN_ITEM> ("mt_exchange_coin_item", ILocalData.MasterDBQuery ().NameDB);
 	}
 	public static List<MT_BUY_COIN> getListMTBuyCoin ()
 	{
-		List<MT_BUY_COIN> items = ILocalData.MasterDBQuery().GetTable<MT_BUY_COIN> ("mt_buy_coin", ILocalData.MasterDBQuery().NameDB);
-		
-		return items;
+		return ILocalData.MasterDBQuery().GetTable<MT_BUY_COIN> ("mt_buy_coin", ILocalData.MasterDBQuery().NameDB);
 	}
 	public static List<TR_USER_ITEMS> getListTRUserItem ()
 	{
-		List<TR_USER_ITEMS> items = ILocalData.UserDBQuery().GetTable<TR_USER_ITEMS> ("tr_user_items", ILocalData.UserDBQuery().NameDB);
-		
-		return items;
+		return ILocalData.UserDBQuery().GetTable<TR_USER_ITEMS> ("tr_user_items", ILocalData.UserDBQuery().NameDB);
 	}
 }

@@ -71,11 +71,10 @@ public class TopDataController
     /// </summary>
     public static List<TR_USER_STORIES> getListTrUserStories()
     {
-        var list = ILocalData.UserDBQuery().GetTable<TR_USER_STORIES>(
+        return ILocalData.UserDBQuery().GetTable<TR_USER_STORIES>(
             "tr_user_stories", 
             ILocalData.UserDBQuery().NameDB
             );
-        return list;
         
     }
 }
