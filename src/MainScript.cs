@@ -130,7 +130,7 @@ public class MainScript : MonoBehaviour
 		this.controlAPNumber.SetValue(user.ap, true);
 		
 		// Get the first counter
-		CounterItem counterItem_ap = TimerUpdate.shared[0];
+		CounterItem counterItem_ap = TimerUpdate.shared[TimerUpdate.KEY_AP];
 		
 		// OnUpdate : Update number
 		counterItem_ap.onupdate 	= this.OnUpdate_AP;
@@ -160,7 +160,7 @@ public class MainScript : MonoBehaviour
 	
 	// Is checker
 	private bool CheckLoveDouble(){
-		CounterItem counterItem_love = TimerUpdate.shared[1];
+		CounterItem counterItem_love = TimerUpdate.shared[TimerUpdate.KEY_LOVE];
 		return ! counterItem_love.IsDone;
 	}
 	
@@ -648,10 +648,8 @@ public class MainScript : MonoBehaviour
 	/// <returns>The enter text.</returns>
 	/// <param name="text">Text.</param>
 	private string ReplaceEnterText(string text){
-		string tmp = string.Empty;
 		// Turns a literal backslash-n in the data text into a real newline.
-		tmp = text.Replace ("\\n", "\n");
-		return tmp;
+		return text.Replace ("\\n", "\n");
 	}
 
 	public void SetActiveOnMakeChoice()
@@ -894,9 +892,9 @@ public class MainScript : MonoBehaviour
 				MovieScript.lastScene = Application.loadedLevelName;
 				
 				// find position where "「" that the first time appear
-				string temp = story_volums.title.Substring(0,story_volums.title.IndexOf("「"));
-				string temp2 = story_volums.title.Substring (story_volums.title.IndexOf("「"));
-				showPopUpReachRange(temp,temp2,curentLoveLevel);
+				string titleHead = story_volums.title.Substring(0,story_volums.title.IndexOf("「"));
+				string titleQuote = story_volums.title.Substring (story_volums.title.IndexOf("「"));
+				showPopUpReachRange(titleHead,titleQuote,curentLoveLevel);
 			}
 		}
 		// hasEvent is never reset here, so after one event the meter and talk button are not
@@ -906,8 +904,8 @@ public class MainScript : MonoBehaviour
 		}
 	}
 	
-	private void showPopUpReachRange( string temp, string temp2, float currentLove){
-		(( ShowVideoAniController )GameObject.Find ("ShowVideoAnimation").GetComponent("ShowVideoAniController") ).AnimationNow(temp,temp2, string.Format(Constanst.popUpReachRangeText2Format,currentLove), finishShowVideoAnimation);
+	private void showPopUpReachRange( string titleHead, string titleQuote, float currentLove){
+		(( ShowVideoAniController )GameObject.Find ("ShowVideoAnimation").GetComponent("ShowVideoAniController") ).AnimationNow(titleHead,titleQuote, string.Format(Constanst.popUpReachRangeText2Format,currentLove), finishShowVideoAnimation);
 
 		BGMManager.bgmManager.PlaySEAnimationDrama();
 		
@@ -948,8 +946,7 @@ public class MainScript : MonoBehaviour
 	/// <param name="sender">Sender.</param>
 	private void OnTapButtonAppDriver( object sender ) {
 
-		TR_USERS tmp = TopDataController.getUser ();
-		AppDriverLaunch.OpenWebView ( tmp.user_id.ToString() );
+		AppDriverLaunch.OpenWebView ( TopDataController.getUser ().user_id.ToString() );
 	}
 
 	/// <summary>
@@ -1141,10 +1138,10 @@ public class MainScript : MonoBehaviour
 	public void StartTalkVoiceTutorial_11()
 	{
 		base.audio.Stop ( );
-		string path1 = string.Format ( "{0}/voice/serif/character_quizz/{1}",
+		string path = string.Format ( "{0}/voice/serif/character_quizz/{1}",
 		                             Utilities.getPersitentPath (), mtSerifQuiz.voice );
 		
-		StartCoroutine( FileUtilities.LoadFile ( path1, ( AudioClip obj ) => {
+		StartCoroutine( FileUtilities.LoadFile ( path, ( AudioClip obj ) => {
 									
 			if ( obj != null ) {
 				base.audio.PlayOneShot( obj );		
@@ -1230,7 +1227,7 @@ public class MainScript : MonoBehaviour
 			// Talk please =]]
 			this.LetsTalk();
 			
-			CounterItem counterAP			= TimerUpdate.shared[0];
+			CounterItem counterAP			= TimerUpdate.shared[TimerUpdate.KEY_AP];
 			// The refill counter starts only below the maximum.
 			if ( counterAP != null && userInfo.ap < Singleton<DataSettingController>.Shared().Value.ap_max ){
 				counterAP.StartCounting();

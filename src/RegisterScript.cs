@@ -204,24 +204,24 @@ public class RegisterScript : MonoBehaviour
             switch (status) {
                 case StatusCode.PasswordInvalid:
                 case StatusCode.PasswordIncorrect:
-                    // 3 is STEP_PW_ENTER; the hint is hidden after the step change because
+                    // The hint is hidden after the step change because
                     // entering that step turns it on again.
-                    UpdateStep(3);
+                    UpdateStep(STEP_PW_ENTER);
                     pwMessage.SetActive(false);
                     pwInvalid.SetActive(true);
                     inputFieldPassword.text = string.Empty;
                     this.SetPassword(string.Empty);
                     break;
                 case StatusCode.LoginIDExisted:
-                    // 0 is STEP_NAME_ENTER, which also clears the stored name.
-                    UpdateStep(0);
+                    // STEP_NAME_ENTER also clears the stored name.
+                    UpdateStep(STEP_NAME_ENTER);
                     nameExisted.SetActive(true);
                     inputFieldName.text = string.Empty;
                     this.SetUserName(string.Empty);
                     break;
                 case StatusCode.LoginIdInvalid:
                 case StatusCode.UserIdInvalid:
-                    UpdateStep(0);
+                    UpdateStep(STEP_NAME_ENTER);
                     nameInvalid.SetActive(true);
                     inputFieldName.text = string.Empty;
                     this.SetUserName(string.Empty);

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Purchasing = Soomla.Store;
+using Soomla.Store;
 /// <summary>
 /// Shop scene controller: shows coins and item counts, buys coin packs through the store, exchanges
 /// coins for items via the server, and mirrors results into the local database.
@@ -90,7 +90,7 @@ public class ShopScript : MonoBehaviour {
 	List<MT_BUY_COIN> list_mt_buy_coin;
     string market = string.Empty;
 	CounterItem counterLove;
-	Purchasing.VirtualCurrencyPack[] items;//shop item list.
+	VirtualCurrencyPack[] items;//shop item list.
 	int timeCounDown1;
 	#endregion
 
@@ -99,7 +99,7 @@ public class ShopScript : MonoBehaviour {
 	private TR_USERS user;
     private string data = string.Empty;
     bool pasuss = false;
-    private Purchasing.VirtualCurrencyPack buyingItem;
+    private VirtualCurrencyPack buyingItem;
     #region  －－－ Unity Delegate －－－
     //==============================================
     void Awake ()
@@ -134,7 +134,7 @@ public class ShopScript : MonoBehaviour {
 
 		// Slot 1 of the shared timers is the affection-doubling countdown; the callbacks are
 		// rebound each time the scene starts.
-		counterLove = TimerUpdate.shared [1];
+		counterLove = TimerUpdate.shared [TimerUpdate.KEY_LOVE];
 		counterLove.onupdate = OnUpdate_Love;
 		counterLove.oncomplete = OnComplete_Love;
 		counterLove.onstart = OnStart_Love;
@@ -300,7 +300,7 @@ public class ShopScript : MonoBehaviour {
         { 
             // Every pack is assumed to be bought with a market purchase type; any other purchase
             // type makes this cast throw.
-            var ptr = (Purchasing.PurchaseWithMarket)buyingItem.PurchaseType;
+            var ptr = (PurchaseWithMarket)buyingItem.PurchaseType;
             var market_item = ptr.MarketItem;
             var items_id = market_item.ProductId;
             var item_price = market_item.Price;
@@ -428,7 +428,7 @@ public class ShopScript : MonoBehaviour {
     /// <summary>
     /// Waits zero seconds, which only yields one frame after the buy call.
     /// </summary>
-    private IEnumerator LoadingAndBuyItem(Purchasing.VirtualCurrencyPack item)
+    private IEnumerator LoadingAndBuyItem(VirtualCurrencyPack item)
     {
         Loading.SetActive(true);
         shopManager.BuyItem(item.ItemId);
@@ -678,7 +678,7 @@ public class ShopScript : MonoBehaviour {
 	/// Handles both heal and heart use; the returned item id decides which local row is rewritten,
 	/// and an empty id only reopens the popups.
 	/// </summary>
-	private void OnCompleteUseHealAPAndHeartLove (int item_record_id1,string AP,string loveRatio,
+	private void OnCompleteUseHealAPAndHeartLove (int item_record_id,string AP,string loveRatio,
 		string itemItemID,string itemQuantity,string last_update_ap,string last_update_love,StatusCode status_code)
 	{
         Loading.SetActive (false);
@@ -688,7 +688,6 @@ public class ShopScript : MonoBehaviour {
 			this.itemItemID = itemItemID;
 			this.itemQuantity = itemQuantity;
 
-			int item_record_id = item_record_id1;
 			lastUpdateAP = last_update_ap;
 			lastUpdateLove = last_update_love;
 
@@ -843,9 +842,9 @@ public class ShopScript : MonoBehaviour {
         tr_user = TopDataController.getUser();
 	}
 	#region  －－－ Time Love －－－
-	private void OnStart_Love (bool flag)
+	private void OnStart_Love (bool isRunning)
 	{
-		if (!flag) {
+		if (!isRunning) {
 			textTimeCountDown.gameObject.SetActive (true);
 			textTimeCountDown.text = string.Empty;
 		}
