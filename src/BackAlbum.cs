@@ -19,7 +19,7 @@ public class BackAlbum : MonoBehaviour {
 	/// Bound to this object's SpriteButton in Start, so a SpriteButton must sit on the same
 	/// GameObject.
 	/// </summary>
-	private void BackAlbumScene(object temp)
+	private void BackAlbumScene(object sender)
 	{
 		Application.LoadLevel ("4-AlbumScene");
 	}

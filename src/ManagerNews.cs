@@ -53,11 +53,9 @@ public class ManagerNews : MonoBehaviour
 	
 	private string ReplaceEnterText (string text)
 	{
-		string textReplaced = string.Empty;
 		// Turns the literal two-character sequence backslash-n from the data into a real line
 		// break.
-		textReplaced = text.Replace ("\\n", "\n");
-		return textReplaced;
+		return text.Replace ("\\n", "\n");
 	}
 
 	private void OnTapButtonNews (object sender)//定义函数和event对应

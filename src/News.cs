@@ -224,9 +224,7 @@ public class News : MonoBehaviour
 	
 	private string ReplaceEnterText (string text)
 	{
-		string textReplaced = string.Empty;
-		textReplaced = text.Replace ("\\n", "\n");
-		return textReplaced;
+		return text.Replace ("\\n", "\n");
 	}
 
 }

@@ -13,11 +13,11 @@ public class TimeLove : CounterItem
 	/// </summary>
 	public override void OnCompleteUpdateTime (DateTime serverTime)
 	{
-		int love = CheckLoveDouble (serverTime);
-		if (love <= 0) {
+		int remain_love = CheckLoveDouble (serverTime);
+		if (remain_love <= 0) {
 			StopCounting();
 		} else {
-			this.ticks = (uint)love;
+			this.ticks = (uint)remain_love;
 			StartCounting();
 		}
 		if (onstart != null && !isStarted) {

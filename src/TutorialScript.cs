@@ -167,7 +167,7 @@ public class TutorialScript : MonoBehaviour {
 		// The completion message goes to this component's GameObject, so every oncomplete name
 		// passed here must be a method on this script.
 		iTween.MoveTo(obj, iTween.Hash("position", tempPosition, "time", 1f,
-		                               "oncompletetarget", (GameObject)gameObject,
+		                               "oncompletetarget", gameObject,
 		                               "easetype", iTween.EaseType.easeOutExpo, "oncomplete", oncomplete));
 	
 	}
@@ -185,7 +185,7 @@ public class TutorialScript : MonoBehaviour {
 		// The completion message goes to tutorialScript, not to this object. The callback method
 		// must be reachable there, or the sequence stalls after the slide-out.
 		iTween.MoveTo(obj, iTween.Hash("position", tempPosition, "time", 1f,
-		                               "oncompletetarget", (GameObject)tutorialScript.gameObject,
+		                               "oncompletetarget", tutorialScript.gameObject,
 		                               "easetype", iTween.EaseType.easeOutExpo, "oncomplete", oncomplete));
 		
 	}
