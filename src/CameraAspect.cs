@@ -33,11 +33,11 @@ public class CameraAspect : MonoBehaviour
 		float aspect = camera.aspect;
 		// With the defaults, 5.69 times 9/16 is about 3.2 units of half width; the size is that
 		// divided by the camera aspect.
-		float screenHeight = HeightSize * AspectDefault;
-		float screenWeight = screenHeight / aspect;
-		camera.orthographicSize = screenWeight;
-		screen = new Rect (transform.position.x, transform.position.y, screenHeight, screenWeight);
-		screenOrigin = new Rect (transform.position.x, transform.position.y, screenHeight, HeightSize);
+		float halfWidth = HeightSize * AspectDefault;
+		float halfHeight = halfWidth / aspect;
+		camera.orthographicSize = halfHeight;
+		screen = new Rect (transform.position.x, transform.position.y, halfWidth, halfHeight);
+		screenOrigin = new Rect (transform.position.x, transform.position.y, halfWidth, HeightSize);
 		instance = this;
 	}
 

@@ -188,8 +188,7 @@ public class GuiHelper
         // widthLimit is scaled by Constanst.textRatio before measuring. MainScript.textLength
         // receives the measured widths as text.
         widthLimit *= Constanst.textRatio;
-        Vector2 result = guiStyle.CalcSize(new GUIContent(str));
-        MainScript.textLength = result.x.ToString();
+        MainScript.textLength = guiStyle.CalcSize(new GUIContent(str)).x.ToString();
         return _fixStrWithScreen(str, guiStyle, widthLimit);
     }
 
@@ -199,9 +198,7 @@ public class GuiHelper
         // (at least one character) and recurses on the rest on a new line, starting at the
         // character that overflowed.
         string result = str;
-        Vector2 _result = guiStyle.CalcSize(new GUIContent(str));
-
-        if (_result.x > widthLimit)
+        if (guiStyle.CalcSize(new GUIContent(str)).x > widthLimit)
         {
             char[] characters = str.ToCharArray();
             string s1 = string.Empty;
@@ -235,9 +232,7 @@ public class GuiHelper
         // is not counted, so the result can be wider than the limit.
         widthLimit *= Constanst.textRatio;
         string result = str;
-        Vector2 _result = guiStyle.CalcSize(new GUIContent(str));
-
-        if (_result.x > widthLimit)
+        if (guiStyle.CalcSize(new GUIContent(str)).x > widthLimit)
         {
             char[] characters = str.ToCharArray();
             string s1 = string.Empty;

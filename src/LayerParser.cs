@@ -43,7 +43,7 @@ public class LayerParser
 		using (XmlReader reader = XmlReader.Create (stream))
 		using (XmlWriter writer = XmlWriter.Create (sb, new XmlWriterSettings{ Indent = true })) {
 			int layer_index = 0;
-			LayerGroup parent = document as LayerGroup;
+			LayerGroup parent = document;
 			parent.is_group = true;
 			// The document gets index 0. Every later element, the document tag included, takes the
 			// next lower index, so elements earlier in the file get higher sorting orders.
@@ -86,7 +86,7 @@ public class LayerParser
 					break;
 				// The document's own end tag pops the document pushed before the loop.
 				case XmlNodeType.EndElement:
-						ALayer node = (ALayer)stack.Pop ();
+						stack.Pop ();
 					break;
 				}
 			}

@@ -13,9 +13,7 @@ public class NULL : MonoBehaviour {
 		// Parses the number before '%' and logs it with one decimal, e.g. "1 %" becomes "1.0 %",
 		// every frame.
 		string percent = "1 %";
-		string percent1 = percent.Substring (0,percent.IndexOf('%'));
-
-		float percentFloat = float.Parse(percent1);
+		float percentFloat = float.Parse(percent.Substring (0,percent.IndexOf('%')));
 
 		percent = string.Format("{0} %", percentFloat.ToString("F1"));
 

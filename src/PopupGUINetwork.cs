@@ -58,9 +58,9 @@ public class PopupGUINetwork : MonoBehaviour {
         }
     }
 
-    void OnUpdatePopup(Rect popup)
+    void OnUpdatePopup(Rect rect)
     {
-        rectUpdate = popup;
+        rectUpdate = rect;
     }
 
     /// <summary>

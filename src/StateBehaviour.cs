@@ -7,14 +7,14 @@ using System.Collections.Generic;
 public class StateBehaviour : MonoBehaviour 
 {
     protected int state;
-    private Dictionary<int, StateData> list = new Dictionary<int, StateData>();
+    private Dictionary<int, StateData> states = new Dictionary<int, StateData>();
 
     /// <summary>
     /// Throws if the same state id is added twice.
     /// </summary>
     protected void AddState(int state_id, StateData.CallBack callback)
     {
-        list.Add(state_id, new StateData(state_id, callback));
+        states.Add(state_id, new StateData(state_id, callback));
     }
 
     /// <summary>
@@ -24,9 +24,9 @@ public class StateBehaviour : MonoBehaviour
     protected void UpdateState(int nextstate)
     {
         state = nextstate;
-        if (list.ContainsKey(state))
+        if (states.ContainsKey(state))
         {
-            StateData data = list[state];
+            StateData data = states[state];
             if (data!=null && data.callback!=null)
             {
                 data.callback();

@@ -74,8 +74,7 @@ public class TextManager : SerializableObject<TextManager>
         foreach (TextEntry entry in this.list_text)
         {
             string text = entry.text;
-            int index = text.IndexOf("\\n");
-            if (index >= 0)
+            if (text.IndexOf("\\n") >= 0)
                 text = text.Replace("\\n", "\n");
             
             dict.Add(entry.key, text);
@@ -84,8 +83,7 @@ public class TextManager : SerializableObject<TextManager>
 
     public string GetText(string key)
     {
-        string ret = dict[key];
-        return ret;
+        return dict[key];
     }
 
     public void AddText(string key, string text)
