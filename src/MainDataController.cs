@@ -246,8 +246,7 @@ public class MainDataController {
 					listMTStoryVolumn.Add(mt_story_volum);
 				}
 				
-				IEnumerable<MT_STORY_VOLUMS> orderedVolums = listMTStoryVolumn;
-				orderedVolums = orderedVolums.OrderBy(_tmp => _tmp.volum_id);
+				IEnumerable<MT_STORY_VOLUMS> orderedVolums = listMTStoryVolumn.OrderBy(_tmp => _tmp.volum_id);
 				title = orderedVolums.First().title;
 			}	
 		}catch(Exception)
